@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class FriendListButton : MonoBehaviour
+{
+    public void OpenFriendList()
+    {
+        FriendListManager.instance.OpenPanel();
+    }
+}

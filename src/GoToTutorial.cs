@@ -1,0 +1,10 @@
+using UnityEngine;
+using UnityEngine.SceneManagement;
+
+public class GoToTutorial : MonoBehaviour {
+
+    public void LoadTutorial()
+    {
+        SceneManager.LoadSceneAsync("TutorialBasic");
+    }
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public abstract class MoWGenericMenu : MonoBehaviour
+{
+    public bool isOpen;
+}

@@ -1,0 +1,18 @@
+using UnityEngine;
+
+public class PhantomMoon_Condition : ConditionToPlay { //When the player tries to play a card, it first looks for the conditions to play (Ex. is only playable when the Highlander card is played to apply the normal functionality)
+    //The CheckCardAndReset function in the playerscript class checks if: 1) Card has a condition 2) Condition has been met, so it can be played
+    //This script looks for the components attached to the faction and community cards that serve as the condition for the play
+    //Returns a boolean, if true, the card can be played. Otherwise, the card can't be played. Creates a new instance when CheckCardAndReset() is called
+    public PhantomMoon_Condition() { //Constructor
+        //Scripts with "Condition" at the end ex. "Highlander_Condition" are attached to the card whose effect has a specific condition to be met in order to apply its normal functionality
+        //If the card's condition has been met, return true, otherwise return false
+    }
+    public override bool CanPlayRightNow() {
+        if (CardManager.instance.cardsOnBoard[1].Count > 0) {
+            return true;
+        } else {
+            return false;
+        }
+    }
+}
