@@ -452,7 +452,7 @@ public class AIRowEffectMove : AIAction
 				FactionManager.instance.rowEffectsPlaying = new List<LastingEffectCard>();
 				for(int i = 0; i < FactionManager.instance.rowEffects.Count; i ++)
 				{
-					if(FactionManager.instance.rowEffects[i].trigger == LastingEffectCard.Trigger.move)
+					if(FactionManager.instance.rowEffects[i].trigger == LastingEffectCard.Trigger.commMove)
 					{
 						FactionManager.instance.playingRowEffects = true;
 						FactionManager.instance.rowEffectsPlaying.Add(FactionManager.instance.rowEffects[i]);

@@ -31,7 +31,7 @@ public class BlackShade : FactionCard
                 SpawnFactionCardAction action = (SpawnFactionCardAction)actions[0];
                 if(action.inProcess && action.processTicks == 5)
                 {
-                    blackMirrors.Add(action.spawnedCopy);
+                    blackMirrors.Add((LastingEffectCard)action.spawnedCopy);
                 }
             }
 

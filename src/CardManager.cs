@@ -11,6 +11,7 @@ public enum CardColors
     orange,
     gray,
     purple,
+    none,
 }
 
 //the computer side of the card manager, with references to the cards, the manipulation, position and functions of the cards, and the setup of the game, such as randomizing community cards, faction cards,
@@ -27,7 +28,7 @@ public class CardManager : MonoBehaviour {
     public int TotalCardMovementsP2;
 
     [HideInInspector]
-    public Card selectedCard; //the card selected
+    public CommunityCard selectedCard; //the card selected
     [HideInInspector]
     public CommunityCard deadSelectedCard; //the dead card selected
     [HideInInspector]
@@ -143,7 +144,7 @@ public class CardManager : MonoBehaviour {
     }
 
     public void StopShowingCard() { //when mouse no longer over card, we handle some features for card mesh display size
-        if ((cardShowing != null) && (cardShowing.gameObject.GetComponent<CardComp>().cardType == CardTypes.Community)) { // we need to assure that card is a CommunityCard, as this is a generic square
+        if ((cardShowing != null) && (cardShowing.gameObject.GetComponent<CardComp>().cardType == CardType.community)) { // we need to assure that card is a CommunityCard, as this is a generic square
             if (cardShowing.possibleSelect && GameManager.instance.possiblePicks.Contains(((CommunityCard)cardShowing))) {
                 //desired DisplaySize when the card is enlarged and selectable
                 ((CommunityCard)cardShowing).DisplSize = DisplaySize.iaDrag;
@@ -189,7 +190,7 @@ public class CardManager : MonoBehaviour {
 
     public void ShowCard(GameObject cardToShow) { //function to make show the card mesh (display)
         StopShowingCard();
-        if (!MoWButton.menuOpen && !MenuManager.instance.isAnyMenuOpen() && canShowCard && cardToShow.GetComponent<CardComp>().cardType == CardTypes.Community) { //not in a menu, showing allowed, and is a community card
+        if (!MoWButton.menuOpen && !MenuManager.instance.isAnyMenuOpen() && canShowCard && cardToShow.GetComponent<CardComp>().cardType == CardType.community) { //not in a menu, showing allowed, and is a community card
 
             cardShowing = cardToShow.GetComponent<CommunityCard>();
             //desired DisplaySize when the card is enlarged

@@ -131,7 +131,7 @@ public class GameManager : MonoBehaviour
         bool inEffect = false;
         bool inFaction = false;
         bool inActionEnded = false;
-        if (RoundEffectManager.instance.mode != RoundEffectMode.None)
+        if (RoundEffectManager.instance.mode != RoundEffectManager.Mode.None)
         {
             inEffect = true;
         }
@@ -294,7 +294,7 @@ public class GameManager : MonoBehaviour
             }
         }
 
-        if (RoundEffectManager.instance.mode != RoundEffectMode.None)
+        if (RoundEffectManager.instance.mode != RoundEffectManager.Mode.None)
         {
             RoundEffectManager.instance.CustomUpdate();
 
@@ -494,7 +494,7 @@ public class GameManager : MonoBehaviour
                             //This is the draw of community cards for each player. 
                             for (int i = 0; i < initialCommunityCardsToDraw; i++)
                             {
-                                pendingActions.Add(new CommDrawAction(ActionState.Setup, "null"));
+                                pendingActions.Add(new CommDrawAction((int)StartingPosition.neutral, "null"));
                             }
                             FinishPhase();
                         }

@@ -4,7 +4,7 @@ using UnityEngine.UI;
 
 public class LastingEffectCard : FactionCard
 {
-    public enum Trigger { commMove, commDraw, removeRowEffect }
+    public enum Trigger { commMove, commDraw, removeRowEffect, none }
     //If the effect requires a person to draw a community card after being played, or never.
     [Space(10)]
     [Header("Lasting Effect Cards")]

@@ -107,7 +107,7 @@ public class SkipButton : MoWGenericMenu
                 selectableCard.possibleSelect = false;
                 selectableCard.DisplSize = DisplaySize.normal;
             }
-            if(action.origin  == Origin.Faction)
+            if(action.origin  == ActionOrigins.faction)
             {
                 FactionManager.instance.pendingFactionCards[0].skippedAction = true;
             }

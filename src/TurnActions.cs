@@ -934,7 +934,7 @@ public class CheckForMoveTriggeredLECAction : MoWAction
                 FactionManager.instance.rowEffectsPlaying = new List<LastingEffectCard>();
                 for (int i = 0; i < FactionManager.instance.rowEffects.Count; i++)
                 {
-                    if (FactionManager.instance.rowEffects[i].trigger == LastingEffectCard.Trigger.Move)
+                    if (FactionManager.instance.rowEffects[i].trigger == LastingEffectCard.Trigger.commMove)
                     {
                         FactionManager.instance.playingRowEffects = true;
                         FactionManager.instance.rowEffectsPlaying.Add(FactionManager.instance.rowEffects[i]);

@@ -1,0 +1,7 @@
+public enum CardParticleState
+{
+    none,
+    white,
+    red,
+    blue
+}

@@ -1,0 +1,5 @@
+public enum CardType
+{
+    community,
+    faction
+}

@@ -1,0 +1,7 @@
+public enum DisplayFace
+{
+    front,
+    back,
+    halfBack,
+    halfFront
+}

@@ -1,0 +1,7 @@
+public enum DisplayRotation
+{
+    straight,
+    turned,
+    rotated,
+    hand
+}

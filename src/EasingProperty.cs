@@ -1,0 +1,6 @@
+public enum EasingProperty
+{
+    In,
+    Out,
+    InOut
+}

@@ -1,0 +1,9 @@
+public enum EasingType
+{
+    None,
+    Spring,
+    Cuadratic,
+    Elastic,
+    Bounce,
+    Back
+}

@@ -1,0 +1,7 @@
+public enum Factions
+{
+    alphaguard,
+    razorcorp,
+    shadowcell,
+    dawnlight
+}

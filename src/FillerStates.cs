@@ -1,0 +1,7 @@
+public enum FillerStates
+{
+    empty,
+    loading,
+    full,
+    unloading
+}

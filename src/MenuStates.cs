@@ -1,0 +1,9 @@
+public enum MenuStates
+{
+    closed,
+    opening,
+    open,
+    closing,
+    loading,
+    unloading
+}

@@ -1,0 +1,6 @@
+public enum MusicManagerStates
+{
+    lowAmbient,
+    highAmbient,
+    music
+}

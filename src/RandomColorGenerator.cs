@@ -1,0 +1,23 @@
+using UnityEngine;
+
+// The sequence of random colours both players of a match draw from (Scrambler). Sync: the match issue.
+public class RandomColorGenerator : MonoBehaviour
+{
+    public static RandomColorGenerator instance;
+
+    private System.Random random = new System.Random(0);
+
+    public CardColors NextColor
+    {
+        get { return (CardColors)random.Next(0, 8); }
+    }
+
+    void Awake()
+    {
+        instance = this;
+    }
+
+    public void StartSync()
+    {
+    }
+}

@@ -1,0 +1,7 @@
+public enum Rarities
+{
+    legendary,
+    epic,
+    action,
+    neutral
+}

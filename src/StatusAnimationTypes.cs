@@ -1,0 +1,5 @@
+public enum StatusAnimationTypes
+{
+    Ally,
+    Freeze
+}

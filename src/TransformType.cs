@@ -1,0 +1,5 @@
+public enum TransformType
+{
+    Transform,
+    RectTransform
+}

@@ -1,0 +1,6 @@
+public enum TypeOfMatch
+{
+    AI,
+    friendMatch,
+    ranked
+}
