@@ -50,7 +50,7 @@ public static class Commands
         return true;
     }
 
-    static bool Run(string line)
+    public static bool Run(string line)
     {
         string rest = line;
         string command = Next(ref rest);

@@ -188,7 +188,7 @@ public class AchievementManager : MonoBehaviour
 
     private IEnumerator LoadAllAchievementsDataIE()
     {
-        WWW www = new WWW("https://game-api.example/public/api/achievements_progress/" + PlayerData.instance.localPlayer.playerName);
+        WWW www = new WWW(NetworkManager.instance.databaseURL + "achievements_progress/" + PlayerData.instance.localPlayer.playerName);
 
         yield return www;
 

@@ -328,7 +328,7 @@ namespace UnityEngine
                     for (int j = 0; j < go.components.Count; j++)
                     {
                         Component c = go.components[j];
-                        if (c.started || !c.awoken || !c.isEnabled || go.m_Destroyed || !go.activeInHierarchy) continue;
+                        if (c.started || !c.awoken || !c.isEnabled || go.m_Destroyed || !go.activeInHierarchy || pendingDestroy.Contains(go)) continue;
                         c.started = any = true;
                         MethodInfo m = Messages.Of(c).Start;
                         if (m != null) Call(c, m);
@@ -345,7 +345,7 @@ namespace UnityEngine
                 for (int j = 0; j < go.components.Count; j++)
                 {
                     Component c = go.components[j];
-                    if (!c.started || !c.isEnabled || c.m_Destroyed || go.m_Destroyed || !go.activeInHierarchy) continue;
+                    if (!c.started || !c.isEnabled || c.m_Destroyed || go.m_Destroyed || !go.activeInHierarchy || pendingDestroy.Contains(go)) continue;
                     MethodInfo m = pick(Messages.Of(c));
                     if (m != null) Call(c, m);
                 }
