@@ -4,12 +4,14 @@
 //   key [shift] KEYCODE    holds the key (and LeftShift) down for one frame
 //   mouse NAME down|drag|up [X Y]   mouse event on that object at screen position X Y (default: the object's position)
 //   wait SECONDS           keeps running frames
+//   event METHOD [ARG]     fires an animation event, as the missing clip would (see AnimationEvent below)
 //   screen                 the active scene and every active object's visible text, indented by hierarchy
 //   quit                   (also at the end of input)
 // A NAME with spaces is written in double quotes: mouse "Some Card" down.
 using System;
 using System.Collections.Concurrent;
 using System.Globalization;
+using System.Reflection;
 using System.Text;
 using System.Threading;
 using TMPro;
@@ -75,11 +77,14 @@ public static class Commands
                 Host.SetKey(key, false);
                 if (shift) Host.SetKey(KeyCode.LeftShift, false);
                 return true;
+            case "event":
+                AnimationEvent(Next(ref rest), Next(ref rest));
+                return true;
             case "click":
             case "type":
             case "mouse":
                 string name = Next(ref rest);
-                GameObject target = GameObject.Find(name);
+                GameObject target = GameObject.Find(name) ?? CardById(name);
                 if (target == null) { Console.WriteLine("no active object: " + name); return true; }
                 if (command == "click") Click(target);
                 else if (command == "type") Type(target, rest.Length > 0 ? rest.Substring(1) : "");
@@ -88,6 +93,30 @@ public static class Commands
         }
         Console.WriteLine("unknown command: " + line);
         return true;
+    }
+
+    // As Unity fires a clip's event: the method (public or not) by that name, with no argument or the one given
+    // (int, float or string), on every script of the object that holds each playing Animator (active, speed not 0).
+    static void AnimationEvent(string method, string arg)
+    {
+        bool fired = false;
+        foreach (Animator animator in UnityEngine.Object.FindObjectsOfType(typeof(Animator)))
+        {
+            if (!animator.enabled || animator.speed == 0) continue;
+            foreach (MonoBehaviour script in animator.GetComponents<MonoBehaviour>())
+                for (Type type = script.GetType(); type != typeof(MonoBehaviour); type = type.BaseType)
+                {
+                    MethodInfo m = Array.Find(type.GetMethods(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.DeclaredOnly),
+                        x => x.Name == method && x.GetParameters().Length == (arg == "" ? 0 : 1));
+                    if (m == null) continue;
+                    object[] args = arg == "" ? null : new[] { Convert.ChangeType(arg, m.GetParameters()[0].ParameterType, CultureInfo.InvariantCulture) };
+                    try { m.Invoke(script, args); }
+                    catch (TargetInvocationException e) { Debug.LogException(e.InnerException); }
+                    fired = true;
+                    break;
+                }
+        }
+        if (!fired) Console.WriteLine("no playing Animator takes the event " + method);
     }
 
     static void Click(GameObject target)
@@ -113,6 +142,22 @@ public static class Commands
         if (x != "" && y != "")
             position = new Vector3(float.Parse(x, CultureInfo.InvariantCulture), float.Parse(y, CultureInfo.InvariantCulture), 0);
         Host.Mouse(target, evt, position);
+        // Unity sends OnMouseOver each frame the pointer is over the object: after the press and each drag too.
+        if (evt != "up") foreach (MonoBehaviour script in target.GetComponents<MonoBehaviour>())
+                for (Type type = script.GetType(); type != typeof(MonoBehaviour); type = type.BaseType)
+                {
+                    MethodInfo over = type.GetMethod("OnMouseOver", BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.DeclaredOnly);
+                    if (over != null) { over.Invoke(script, null); break; }
+                }
+    }
+
+    // A card by its id (card objects have no names of their own): the one out of the deck first.
+    static GameObject CardById(string id)
+    {
+        Card found = null;
+        foreach (Card card in UnityEngine.Object.FindObjectsOfType(typeof(Card)))
+            if (card.cardID == id && card.gameObject.activeInHierarchy && (found == null || found.isInDeck)) found = card;
+        return found != null ? found.gameObject : null;
     }
 
     // The next word of rest (or a "quoted name"); rest keeps what follows it.

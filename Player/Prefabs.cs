@@ -8,11 +8,14 @@ public static class Prefabs
     {
         Host.RegisterPrefab("Alert", () => Alert("Alert", false));
         Host.RegisterPrefab("AlertConfirmation", () => Alert("AlertConfirmation", true));
+        TutorialScenes.RegisterPrefabs();
+        MenuShop.RegisterPrefabs();
+        MatchScene.RegisterPrefabs();
     }
 
     // MowDefaultAlert: a black backdrop (AlphaFade), a window (ObjectScaling) with title, description and its buttons.
     // The OK / confirm button closes it with the callback, the cancel button without.
-    static GameObject Alert(string name, bool confirmation)
+    public static GameObject Alert(string name, bool confirmation)
     {
         GameObject root = Ui.Rect(name);
         MowDefaultAlert alert = root.AddComponent<MowDefaultAlert>();

@@ -9,10 +9,10 @@ public static class Scenes
     {
         Host.RegisterScene(0, "Login", Login);
         Host.RegisterScene(1, "MainMenu", MainMenu);
-        Host.RegisterScene(2, "Tutorial", () => { });
-        Host.RegisterScene(3, "TutorialBasic", () => { });
-        Host.RegisterScene(4, "Game", () => { });
-        Host.RegisterScene(5, "TutorialAdvanced", () => { });
+        Host.RegisterScene(2, "Tutorial", TutorialScenes.Tutorial);
+        Host.RegisterScene(3, "TutorialBasic", TutorialScenes.TutorialBasic);
+        Host.RegisterScene(4, "Game", MatchScene.Build);
+        Host.RegisterScene(5, "TutorialAdvanced", TutorialScenes.TutorialAdvanced);
     }
 
     // Login: the persistent managers (each keeps itself with DontDestroyOnLoad; the copy a later load of this
@@ -23,6 +23,7 @@ public static class Scenes
         GameObject playerData = Ui.Obj("PlayerData");
         PlayerData pd = playerData.AddComponent<PlayerData>();
         playerData.AddComponent<AchievementManager>();
+        MenuShop.Achievements(playerData.GetComponent<AchievementManager>());
         Catalogue.Fill(pd);
         pd.factionColors = new Color[] { new Color(0.2f, 0.5f, 1f), new Color(1f, 0.25f, 0.2f), new Color(0.6f, 0.3f, 0.9f), new Color(1f, 0.8f, 0.2f) };
 
@@ -30,7 +31,7 @@ public static class Scenes
         nm.serverIP = Program.ServerAddress + "/socket.io/";
         nm.databaseURL = Program.ServerAddress + "/api/";
 
-        Friends();
+        MenuFriends.Persistent();
         Notifications();
         Settings();
 
@@ -75,51 +76,6 @@ public static class Scenes
         Ui.Button("SetDatabaseURLButton", debug.transform, "Set Database URL", debugMode.SetDatabaseURL);
 
         Ui.Obj("NetworkDebugger").AddComponent<NetworkDebugger>().dbManager = db;
-    }
-
-    // FriendListManager sits under the persistent canvas it keeps (transform.parent); its child 0 is the side panel.
-    static void Friends()
-    {
-        GameObject canvas = Ui.Rect("FriendsCanvas");
-        GameObject managerObj = Ui.Rect("FriendListManager", canvas.transform);
-        GameObject side = Ui.Rect("FriendSidePanel", managerObj.transform, false);
-        FriendListManager flm = managerObj.AddComponent<FriendListManager>();
-        flm.friendSidePanel = Ui.Movement(side, new Vector3(-400, 0, 0)); // Awake adds the open position (point 1)
-
-        flm.separatorOnline = Ui.Rect("OnlineSeparator", side.transform).GetComponent<RectTransform>();
-        flm.onlineText = Ui.Text("OnlineText", flm.separatorOnline, "Online (0)");
-        flm.separatorOffline = Ui.Rect("OfflineSeparator", side.transform).GetComponent<RectTransform>();
-        flm.offlineText = Ui.Text("OfflineText", flm.separatorOffline, "Offline (0)");
-        flm.requestNotifications = Ui.Rect("RequestNotifications", side.transform, false);
-        Ui.Text("RequestCount", flm.requestNotifications.transform);
-        flm.chatNotifications = Ui.Rect("ChatNotifications", side.transform, false);
-        Ui.Text("ChatCount", flm.chatNotifications.transform);
-        Ui.Button("OpenFriendInviteButton", side.transform, "Add Friend", flm.OpenFriendInvite);
-        Ui.Button("OpenFriendRequestsButton", side.transform, "Requests", flm.OpenFriendRequests);
-        Ui.Button("CloseFriendsButton", side.transform, "Close", flm.ClosePanel);
-
-        flm.friendOptions = Ui.Rect("FriendOptions", canvas.transform, false).GetComponent<RectTransform>();
-        flm.friendOptionsMinimum = Ui.Rect("FriendOptionsMinimum", canvas.transform).GetComponent<RectTransform>();
-        flm.blackScreen = Ui.Fade(Ui.Rect("FriendsBlack", canvas.transform), 0.8f);
-
-        GameObject invite = Ui.Rect("FriendInvite", canvas.transform);
-        flm.friendInvite = Ui.Scaling(invite);
-        Ui.Input("AddFriendField", invite.transform);
-        Ui.Button("AddFriendButton", invite.transform, "Send Request", flm.AddFriend);
-        Ui.Button("CloseFriendInviteButton", invite.transform, "Close", flm.CloseFriendInvite);
-
-        GameObject requests = Ui.Rect("FriendRequests", canvas.transform);
-        flm.friendRequests = Ui.Scaling(requests);
-        flm.friendRequestParent = Ui.Rect("FriendRequestList", requests.transform).transform;
-        Ui.Button("CloseFriendRequestsButton", requests.transform, "Close", flm.CloseFriendRequests);
-
-        flm.chatObj = Ui.Rect("Chat", canvas.transform, false);
-        flm.chatObject = Ui.Movement(flm.chatObj, new Vector3(0, -400, 0), Vector3.zero);
-
-        // The friends button: child 0 is the notification badge, its child 0 the count.
-        Button icon = Ui.Button("FriendPanelIcon", canvas.transform, null, flm.OpenPanel);
-        GameObject badge = Ui.Rect("FriendPanelBadge", icon.transform, false);
-        Ui.Text("FriendPanelBadgeCount", badge.transform);
     }
 
     static void Notifications()
@@ -173,6 +129,8 @@ public static class Scenes
         Data("Packs", info.transform, "Packs");
 
         Ui.Obj("UIManager").AddComponent<UIManagerMainMenu>();
+        MenuFriends.MainMenu(canvas);
+        MenuCollection.MainMenu(canvas.transform);
 
         // "Matchmaking UI": child 0 the panel (hidden), its child 2 the MatchmakingUI status text with child 0 the timer.
         GameObject matchmaking = Ui.Rect("Matchmaking UI", canvas.transform);
@@ -182,6 +140,8 @@ public static class Scenes
         Text status = Ui.Text("MatchmakingStatus", panel.transform, "Searching for an opponent...");
         status.gameObject.AddComponent<MatchmakingUI>();
         Ui.Text("MatchmakingTimer", status.transform);
+        TutorialScenes.MainMenu(canvas.transform);
+        MenuShop.MainMenu(canvas.transform);
     }
 
     static void Data(string name, Transform parent, string dataToGet, bool text = true)

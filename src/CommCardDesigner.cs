@@ -5,7 +5,9 @@ public class CommCardDesigner : MonoBehaviour
 {
     public TextMesh value;
 
+    // The card changed colour: its art is the new colour's.
     public void UpdateCardColor()
     {
+        GetComponent<CommunityCard>().UpdateArtWork();
     }
 }

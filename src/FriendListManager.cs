@@ -670,6 +670,7 @@ public class FriendListManager : MonoBehaviour
                 Destroy(objToDestroy);
 
                 UpdateChatDropDownFriendList();
+                ArrangeAllFriends();
             }
         }
     }
@@ -747,7 +748,7 @@ public class FriendListManager : MonoBehaviour
         {
             string tempSelectedFriendPanelToDelete = selectedFriendPanel.playerName.text;
 
-            Destroy(selectedFriendPanel.gameObject);
+            DeleteFriendPanel(tempSelectedFriendPanelToDelete);
             selectedFriendPanel = null;
 
             StartCoroutine(_DeleteFriend(tempSelectedFriendPanelToDelete));

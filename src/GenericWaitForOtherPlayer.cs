@@ -1,4 +1,5 @@
-// Waits while the other player (the leader) picks who starts. Behaviour: the match issue.
+// Waits while the other player (the leader) picks who starts: ends once the pick (a SelectedTurnOrderAction that
+// PlayerData.handleActions queues behind it) has come.
 public class GenericWaitForOtherPlayer : MoWAction
 {
     public GenericWaitForOtherPlayer()
@@ -7,5 +8,14 @@ public class GenericWaitForOtherPlayer : MoWAction
 
     public override void CustomUpdate()
     {
+        if (!inProcess)
+        {
+            inProcess = true;
+            AssignOrigin();
+        }
+        else if (GameManager.instance.pendingActions.Count > 1)
+        {
+            RemoveActionFromList();
+        }
     }
 }

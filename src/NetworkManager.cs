@@ -1348,6 +1348,7 @@ public class NetworkManager : MonoBehaviour
         PlayerData.instance.currentMatch.currencyGained = System.Convert.ToInt32(data["common_currency"]);
         PlayerData.instance.currentMatch.experienceGained = System.Convert.ToInt32(data["experience"]);
         PlayerData.instance.currentMatch.mmrGained = System.Convert.ToInt32(data["mmr"]);
+        PlayerData.instance.GetPlayerStats();
 
         if (data["result"].ToString() == "win")
         {

@@ -1,4 +1,4 @@
-// Asks the server to place a lasting-effect card in a row; the echo becomes a PlaceLECAction. Behaviour: with PlayerData.handleActions.
+// Asks the server to place a lasting-effect card in a row; the echo becomes a PlaceLECAction (PlayerData.handleActions).
 public class PlaceLastingEffectRequest : MoWAction
 {
     public string cardID;
@@ -14,5 +14,17 @@ public class PlaceLastingEffectRequest : MoWAction
 
     public override void CustomUpdate()
     {
+        if (!inProcess)
+        {
+            inProcess = true;
+            AssignOrigin();
+            string handOwner = fromOpponentHand ? PlayerData.instance.oponentPlayer.playerName : PlayerData.instance.localPlayer.playerName;
+            NetworkManager.instance.SendAction(PlayerData.instance.localPlayer.playerName + "/PlaceLECAction/" + cardID + "/" + row + "/" + handOwner + "/" + origin);
+            PlayerData.instance.isWaitingForServer = true;
+        }
+        else if (!PlayerData.instance.isWaitingForServer)
+        {
+            RemoveActionFromList();
+        }
     }
 }

@@ -253,16 +253,203 @@ public class PlayerData : MonoBehaviour
     #endregion
 
     #region match
+    string roundFactionCard;
+    int roundP1Score, roundP2Score;
+
+    /// <summary>
+    /// Turns an action the server relays ("sender/Name/args...") into the action it names. The echo of the local
+    /// player's own request ends the wait (isWaitingForServer) and queues the action right behind that request; an
+    /// opponent's action is queued at the end, with its rows seen from this side of the board (r becomes 6 - r).
+    /// Each action goes to the list its origin names: the game manager's, or the head faction card's.
+    /// </summary>
     public void handleActions(string action)
     {
+        string[] a = action.Split('/');
+        bool own = a[0] == localPlayer.playerName;
+        if (own)
+        {
+            isWaitingForServer = false;
+        }
+        string list = "gameManager";
+        MoWAction next = null;
+
+        switch (a[1])
+        {
+            case "CommDrag":
+                if (!own) next = new OtherPlayerMovedFromPlateau(a[2], Row(a[3], own));
+                break;
+            case "CommDragConsequence":
+                list = a[5];
+                if (!own && a[3] == "7") next = new OtherPlayerMovedFromPlateau(a[2], Row(a[4], own));
+                else if (!own) next = new OtherPlayerMovedCard(a[2], Row(a[4], own) - Row(a[3], own));
+                break;
+            case "InsertFactionCardAction":
+                if (own) next = new InsertFactionCardAction(a[2], a[3] != localPlayer.playerName);
+                else next = new OpponentPlayedFactionCard(a[2], a[3] == localPlayer.playerName);
+                break;
+            case "RemoveFactionCard":
+                list = "faction";
+                next = new RemoveFactionCard();
+                break;
+            case "RemoveCardFromHandAction":
+                list = a[4];
+                next = new RemoveCardFromHandAction(a[2], a[3]);
+                break;
+            case "RemoveRECAction":
+                list = "roundEffect";
+                next = new RemoveRECAction(a[2], a[3], a[4]);
+                break;
+            case "AddRoundEffectAction":
+                list = "faction";
+                next = new AddRoundEffectAction(a[3], a[5], a[2], a[4]);
+                break;
+            case "AddRECToListAction":
+                list = a[5];
+                next = new AddRECToListAction(a[2], a[3], a[4]);
+                break;
+            case "AddPointsToListAction":
+                list = a[2];
+                next = new AddPointsToListAction(new List<string>(a).GetRange(6, a.Length - 6), int.Parse(a[3]), a[4], a[5]);
+                break;
+            case "CardReviveAction":
+                list = a[4];
+                next = new CardReviveAction(a[2], Row(a[3], own));
+                break;
+            case "CardShuffleAction":
+                list = a[2];
+                next = new CardShuffleAction(new List<string>(a).GetRange(4, a.Length - 4), Row(a[3], own));
+                break;
+            case "EvenDealShuffleAction":
+                list = a[2];
+                next = new EvenDealShuffleAction(new List<string>(a).GetRange(5, a.Length - 5), Row(a[3], own), Row(a[4], own));
+                break;
+            case "CheckForMoveTriggeredLEC":
+                list = a[2];
+                next = new CheckForMoveTriggeredLECAction();
+                break;
+            case "CheckForDrawTriggeredLEC":
+                list = a[2];
+                next = new CheckForDrawTriggeredLECAction(CardManager.instance.drawnCard != null ? CardManager.instance.drawnCard.cardID : "null");
+                break;
+            case "CommDrawToPlateau":
+                list = a[2];
+                next = new CommDrawAction(bool.Parse(own ? a[3] : a[4]), a[5]);
+                break;
+            case "CommDrawAction":
+                next = new CommDrawAction(3, "null");
+                break;
+            case "FactCommDrawAction":
+                list = "faction";
+                next = new CommDrawAction(Row(a[2], own), a[3]);
+                break;
+            case "EndTurnAction":
+                next = new EndTurnAction();
+                break;
+            case "FactDrawAction":
+                list = a[2];
+                next = new FactDrawAction(a[3], a[4]);
+                break;
+            case "CommValueChangeAction":
+                list = a[6];
+                next = new CommValueChangeAction(a[2], a[4], a[5], int.Parse(a[3]));
+                break;
+            case "CommValueAddAction":
+                list = a[6];
+                next = new CommValueAddAction(a[2], a[4], a[5], int.Parse(a[3]));
+                break;
+            case "CommProtectAction":
+                list = a[5];
+                next = new CommProtectAction(a[2], a[3], a[4]);
+                break;
+            case "ChangeColorAction":
+                list = a[5];
+                next = new ChangeColorAction(a[2], a[3], a[4], int.Parse(a[6]));
+                break;
+            case "SwapCommCardsAction":
+                list = a[6];
+                next = new SwapCommCardsAction(a[2], a[3], Row(a[4], own), Row(a[5], own));
+                break;
+            case "CardKillAction":
+                list = a[3];
+                next = new CardKillAction(a[2]);
+                break;
+            case "CommPlaceOnTopDeck":
+                list = a[3];
+                next = new CommPlaceOnTopDeck(a[2]);
+                break;
+            case "DupeCommCardAction":
+                list = a[2];
+                next = new DupeCommCardAction(a[3], Row(a[4], own));
+                break;
+            case "RemoveLECAction":
+                list = a[4];
+                next = new RemoveLECAction(a[3], a[2]);
+                break;
+            case "SelectedTurnOrderAction":
+                next = new SelectedTurnOrderAction(a[2]);
+                break;
+            case "SpawnFactionCardAction":
+                list = a[4];
+                next = new SpawnFactionCardAction(a[2], a[3]);
+                break;
+            case "SwapWithAfterlifeAction":
+                list = a[4];
+                next = new SwapWithAfterlifeAction(a[2], a[3], Row(a[5], own));
+                break;
+            case "PlaceLECAction":
+                list = a[5];
+                next = new PlaceLECAction(a[2], Row(a[3], own), a[0], a[4]);
+                break;
+            case "InGameMessage":
+                if (!own) GameObject.Find("InGameMessages").GetComponent<MessageManager>().SendOpponentMessage(action.Substring(a[0].Length + a[1].Length + 2));
+                break;
+        }
+
+        if (next != null)
+        {
+            List<MoWAction> actions = ActionList(list, a);
+            actions.Insert(own && actions.Count > 0 ? 1 : actions.Count, next);
+        }
     }
 
+    // A row seen from this side: the opponent's row r is 6 - r here; 7 (the plateau) stays.
+    int Row(string row, bool own)
+    {
+        int r = int.Parse(row);
+        return own || r == 7 ? r : 6 - r;
+    }
+
+    // The list an origin names: the head faction card's actions (the empty card's in the opponent's turn), the
+    // round-effect card's list for the mode a RemoveRECAction names, else the game manager's.
+    List<MoWAction> ActionList(string origin, string[] a)
+    {
+        if (origin == "roundEffect")
+        {
+            return ((RoundEffectCard)FactionManager.instance.GetFactionCardByID(a[3], a[2])).actionsLists.GetListByName(a[4]).actions;
+        }
+        if ((origin == "faction" || origin == "factionCard") && FactionManager.instance.pendingFactionCards.Count > 0)
+        {
+            return FactionManager.instance.pendingFactionCards[0].actions;
+        }
+        return GameManager.instance.pendingActions;
+    }
+
+    /// <summary>
+    /// Notes the faction card played this round and the scores before it takes effect.
+    /// </summary>
     public void SetRoundFactionCard(string factionCardID, int p1Score, int p2Score)
     {
+        roundFactionCard = factionCardID;
+        roundP1Score = p1Score;
+        roundP2Score = p2Score;
     }
 
+    /// <summary>
+    /// The scores once the faction card has taken effect: logs what it changed.
+    /// </summary>
     public void SetFactionCardScore(int p1Score, int p2Score)
     {
+        Debug.Log("Faction card " + roundFactionCard + ": " + roundP1Score + "-" + roundP2Score + " -> " + p1Score + "-" + p2Score);
     }
     #endregion
 

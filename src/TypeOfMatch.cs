@@ -2,5 +2,6 @@ public enum TypeOfMatch
 {
     AI,
     friendMatch,
-    ranked
+    ranked,
+    casual
 }

@@ -3,6 +3,7 @@ using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 
 Db.LoadCatalogue(Path.Combine(AppContext.BaseDirectory, "cards.json"));
+Db.LoadAchievements(Path.Combine(AppContext.BaseDirectory, "achievements.json"));
 
 var builder = WebApplication.CreateBuilder(args);
 builder.Logging.AddFilter("Microsoft.AspNetCore", LogLevel.Warning);
@@ -168,7 +169,7 @@ api.MapGet("/pending_packs/{me}", (string me) =>
 });
 api.MapPost("/achievement_progress/{me}/{id}/{counter:int}", (string me, string id, int counter) =>
 {
-    lock (Db.Lock) { var a = Db.Get(me); if (a == null) return NotFound(); a.achievements[id] = counter; return Results.Text("ok"); }
+    lock (Db.Lock) { var a = Db.Get(me); if (a == null) return NotFound(); Db.Progress(a, id, counter); return Results.Text("ok"); }
 });
 api.MapGet("/achievements_progress/{me}", (string me) =>
 {

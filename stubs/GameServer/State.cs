@@ -4,6 +4,10 @@ using Newtonsoft.Json.Linq;
 
 record Card(string id, string faction, string rarity, string cardName);
 
+record AchievementDef(string ID, string family, int targetCounter, int experience, int credits);
+
+record FamilyDef(string name, int experience, int credits);
+
 class Deck { public int ID; public string deckName; public int factions; public List<string> factionCardsID; }
 
 class Invitation { public int id; public string a, b, date; }
@@ -29,6 +33,8 @@ static class Db
     public static readonly object Lock = new();
     public static readonly string[] Factions = { "alphaguard", "razorcorp", "shadowcell", "dawnlight" };
     public static List<Card> Catalogue = new();
+    public static List<AchievementDef> Achievements = new();
+    public static List<FamilyDef> Families = new();
     public static Dictionary<string, Account> Accounts = new(StringComparer.OrdinalIgnoreCase);
     public static List<Invitation> Invitations = new();
     static int nextId, nextDeckId;
@@ -39,6 +45,42 @@ static class Db
         if (File.Exists(path))
             Catalogue = JObject.Parse(File.ReadAllText(path))["factionCards"].ToObject<List<Card>>();
         Console.WriteLine("cards in catalogue: " + Catalogue.Count);
+    }
+
+    // The achievements' targets and rewards (Player/achievements.json, the AchievementManager's definitions).
+    public static void LoadAchievements(string path)
+    {
+        if (!File.Exists(path)) return;
+        var file = JObject.Parse(File.ReadAllText(path));
+        Achievements = file["achievements"].ToObject<List<AchievementDef>>();
+        Families = file["families"].ToObject<List<FamilyDef>>();
+    }
+
+    // Keeps an achievement's counter; the first time it reaches its target its reward goes to the account, and its
+    // family's reward too once every achievement of the family has reached its target.
+    public static void Progress(Account a, string id, int counter)
+    {
+        a.achievements.TryGetValue(id, out var before);
+        a.achievements[id] = counter;
+        var def = Achievements.Find(d => d.ID == id);
+        if (def == null || before >= def.targetCounter || counter < def.targetCounter) return;
+        Reward(a, def.experience, def.credits);
+        var family = Families.Find(f => f.name == def.family);
+        if (family != null && Achievements.Where(d => d.family == def.family).All(d => a.achievements.TryGetValue(d.ID, out var c) && c >= d.targetCounter))
+            Reward(a, family.experience, family.credits);
+    }
+
+    static void Reward(Account a, int experience, int credits)
+    {
+        a.experience += experience;
+        a.common_currency += credits;
+        LevelUp(a);
+    }
+
+    // The level the experience reaches (the game's LevelingSystem curve up to level 20).
+    static void LevelUp(Account a)
+    {
+        while (a.level < 20 && a.experience >= (a.level + 1) * (100 + 100 * (a.level + 1)) / 2) a.level++;
     }
 
     public static Account Get(string name) => name != null && Accounts.TryGetValue(name, out var a) ? a : null;
@@ -115,7 +157,7 @@ static class Db
         a.common_currency += currency;
         a.experience += xp;
         a.mmr += mmr;
-        while (a.level < 20 && a.experience >= (a.level + 1) * (100 + 100 * (a.level + 1)) / 2) a.level++;
+        LevelUp(a);
         if (faction != null) a.stats[result + (ranked ? "_ranked_" : "_casual_") + faction]++;
         return new JObject { ["result"] = result, ["common_currency"] = currency, ["experience"] = xp, ["mmr"] = mmr };
     }

@@ -93,7 +93,7 @@ namespace UnityEngine
             if (evt == "down") Input.Set(KeyCode.Mouse0, true);
             if (evt == "up") Input.Set(KeyCode.Mouse0, false);
             if (target == null || !target.activeInHierarchy) return;
-            foreach (string message in evt == "down" ? new[] { "OnMouseDown" } : evt == "drag" ? new[] { "OnMouseDrag" } : new[] { "OnMouseUp", "OnMouseUpAsButton" })
+            foreach (string message in evt == "down" ? new[] { "OnMouseDown" } : evt == "drag" ? new[] { "OnMouseDrag" } : new[] { "OnMouseUpAsButton", "OnMouseUp" })
                 foreach (Component c in target.components.ToArray())
                 {
                     MethodInfo m = Messages.Of(c).Get(message);
