@@ -35,10 +35,10 @@ public static class Commands
         reader.Start();
     }
 
-    // Carries out the commands waiting; false once "quit" comes.
+    // Carries out the next command waiting, one a frame as a person types them; false once "quit" comes.
     public static bool RunNext()
     {
-        while (queue.TryDequeue(out string line))
+        if (queue.TryDequeue(out string line))
         {
             try
             {

@@ -52,6 +52,7 @@ public static class MatchScene
         Messages(canvas.transform);
         TimerManager timer = Ui.Obj("TimerManager").AddComponent<TimerManager>();
         timer.timerText = Ui.Text("TurnTimer", canvas.transform);
+        Ui.Text("Hand", canvas.transform).gameObject.AddComponent<HandView>();
         TurnOrderPicker picker = Picker(canvas.transform);
         UI(canvas.transform);
 
@@ -331,7 +332,18 @@ public class BoardCard : MonoBehaviour
     {
         gameObject.name = card.cardID;
         int row = CardManager.instance.FindCurrentPosition(card);
-        place.text = row == 7 ? "plateau" : row >= 0 ? "row " + row + ", " + card.properties.cardName + " (" + card.properties.startingPosition + ")" : "";
+        place.text = row == 7 ? "plateau" : row >= 0 ? "row " + row + ", " + card.properties.cardName + " (" + card.properties.startingPosition + ", " + card.properties.cardColor + ")" + (GameManager.instance.possiblePicks.Contains(card) ? " [can move]" : "") : "";
         transform.GetChild(5).gameObject.SetActive(row >= 0);
+    }
+}
+
+// Unity shows the local player's hand; here its Text lists the cards' ids and names.
+public class HandView : MonoBehaviour
+{
+    void Update()
+    {
+        string hand = "";
+        foreach (FactionCard card in FactionManager.instance.P1Hand) hand += (hand == "" ? "" : ", ") + card.cardID + " " + card.cardName;
+        GetComponent<Text>().text = hand;
     }
 }

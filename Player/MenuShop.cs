@@ -134,7 +134,7 @@ public static class MenuShop
 
     // The shop: StoreController on "Shop" (always active, NetworkManager finds it), the window it opens, a pack for
     // in-game currency, and each faction's starter deck (ShopStartingDeck): bought for real money (confirmation of the
-    // included cards, then IAPManager and the store) or for in-game currency (BuyDollarItem, the server takes 500).
+    // included cards, then IAPManager and the store) or for in-game currency (NetworkManager.BuyItem, the server takes 500).
     static void Shop(Transform canvas)
     {
         GameObject root = Ui.Rect("Shop", canvas);
@@ -159,7 +159,7 @@ public static class MenuShop
             deck.deckToBuy = faction;
             deck.store = store;
             Ui.Button("Buy" + title + "DeckButton", item.transform, "Buy ($4.99)", deck.BuyItem);
-            Ui.Button("Buy" + title + "DeckEnergyButton", item.transform, "Buy (500 Energy)", deck.BuyDollarItem);
+            Ui.Button("Buy" + title + "DeckEnergyButton", item.transform, "Buy (500 Energy)", () => NetworkManager.instance.BuyItem(faction, "common_currency"));
         }
     }
 

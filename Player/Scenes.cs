@@ -131,6 +131,7 @@ public static class Scenes
         Ui.Obj("UIManager").AddComponent<UIManagerMainMenu>();
         MenuFriends.MainMenu(canvas);
         MenuCollection.MainMenu(canvas.transform);
+        MenuVersus.MainMenu(canvas.transform);
 
         // "Matchmaking UI": child 0 the panel (hidden), its child 2 the MatchmakingUI status text with child 0 the timer.
         GameObject matchmaking = Ui.Rect("Matchmaking UI", canvas.transform);

@@ -27,6 +27,7 @@ public class AINewFactDrawAction : MoWAction {
             {
                 
                 AIPlayerNew.instance.CalculateFactionValue();
+                if (AIPlayerNew.instance.bestFactionCard != null)
                 if (AIPlayerNew.instance.bestFactionCard.place == Place.faction)
                 {
                     // Play the faction card

@@ -575,8 +575,9 @@ public class CommunityCard : Card
         DisplSize = DisplaySize.droppedInRow;
         CardManager.instance.AlignAllCards();
         GameManager.instance.EndCurrentAction();
+        FactionManager.instance.counter = -1;
         basicCardParticles.GetComponent<CardParticleGeneric>().cardParticleState = CardParticleState.none;
-        ((CommDrag)GameManager.instance.pendingActions[0]).AddActionsAndRemove(this);
+        ((CommDrag)GameManager.instance.GetCurrentAction()).AddActionsAndRemove(this);
     }
 
     void OnMouseDown()

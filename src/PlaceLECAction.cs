@@ -68,7 +68,7 @@ public class PlaceLECAction : MoWAction
         }
 
         if ((factionPlayed.trigger == LastingEffectCard.Trigger.commDraw)
-            || (factionPlayed.trigger == LastingEffectCard.Trigger.none))
+            || (factionPlayed.trigger == LastingEffectCard.Trigger.none) || (factionPlayed.trigger == LastingEffectCard.Trigger.commMove))
         {
             if (!inProcess)
             {

@@ -220,18 +220,26 @@ static class Socket
 
             // Purchases with in-game currency and pack contents
             case "buy item":
-                if (me != null && S(a0["code"]) == "pack" && me.common_currency >= 100)
+                var code = S(a0["code"]);
+                if (me != null && code == "pack" && me.common_currency >= 100)
                 {
                     me.common_currency -= 100;
                     me.packages++;
                     c.Send("buy accepted");
                 }
-                break;
-            case "buy starting deck":
-                var faction = S(a0);
-                if (me != null && Db.Factions.Contains(faction) && !me.unlocked_decks.Split(',').Contains(faction) && me.common_currency >= 500)
+                else if (me != null && Db.Factions.Contains(code) && !me.unlocked_decks.Split(',').Contains(code) && me.common_currency >= 500)
                 {
                     me.common_currency -= 500;
+                    Db.UnlockStarter(me, code);
+                    Db.AddUnlockedDeck(me, code);
+                    c.Send("buy accepted");
+                }
+                break;
+            // A starter deck the store was paid for in real money (ShopStartingDeck.BuyDollarItem after IAPManager)
+            case "buy starting deck":
+                var faction = S(a0);
+                if (me != null && Db.Factions.Contains(faction) && !me.unlocked_decks.Split(',').Contains(faction))
+                {
                     Db.UnlockStarter(me, faction);
                     Db.AddUnlockedDeck(me, faction);
                     c.Send("starting deck bought", faction);
@@ -288,6 +296,7 @@ static class Socket
         {
             var a = Db.Get(p.name);
             var result = p == c ? mine : theirs;
+            if (p != c) { p.status = "Online"; Presence(p, "MatchEnded"); } // the host's client says it for itself
             p.Send("End Game", a != null ? Db.ApplyResult(a, result, room.ranked, room.ai ? null : p.faction)
                 : new JObject { ["result"] = result, ["common_currency"] = 0, ["experience"] = 0, ["mmr"] = 0 });
         }

@@ -217,7 +217,7 @@ public class FriendsTests
         using (var loser = new Peer(rival))
         {
             foreach (var (peer, name) in new[] { (winner, other), (loser, rival) })
-                peer.Emit("player requestRoom", new Dictionary<string, object> { ["name"] = name, ["roomType"] = "casual",
+                peer.Emit("player requestRoom", new Dictionary<string, object> { ["name"] = name, ["roomType"] = "profile" + me,
                     ["avatar"] = "0", ["mmr"] = 1000, ["cards"] = "01-1-001/01-1-002", ["faction"] = "alphaguard" });
             Assert.True(SpinWait.SpinUntil(() => winner.Got("other joined room"), 10000));
             winner.Emit("end game", "normalWin");
