@@ -1,6 +1,6 @@
 // The card catalogue (Player/cards.json) as the PlayerData object's inspector held it: a prefab per faction card (the
-// card's class as its component, the children Card.Awake and FactionCard.Start read), the empty-card prefab and the
-// community cards' values. Built once, as assets.
+// card's class as its component, with its *_Condition component if it has one, and the children Card.Awake and
+// FactionCard.Start read), the empty-card prefab and the community cards' values. Built once, as assets.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -14,7 +14,7 @@ public static class Catalogue
 #pragma warning disable CS0649 // set by the JSON reader
     class Entry
     {
-        public string id, @class, cardName, faction, rarity, place;
+        public string id, @class, cardName, faction, rarity, place, condition;
     }
 #pragma warning restore CS0649
 
@@ -43,7 +43,9 @@ public static class Catalogue
         {
             Type type = typeof(FactionCard).Assembly.GetType(e.@class);
             if (type == null) { Debug.LogError("cards.json: no card class " + e.@class); continue; }
-            FactionCard card = (FactionCard)CardObject(e.@class).AddComponent(type);
+            GameObject go = CardObject(e.@class);
+            FactionCard card = (FactionCard)go.AddComponent(type);
+            if (e.condition != null) go.AddComponent(typeof(FactionCard).Assembly.GetType(e.condition));
             card.cardID = e.id;
             card.cardName = e.cardName;
             card.faction = Enum.Parse<Factions>(e.faction);

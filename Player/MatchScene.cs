@@ -55,8 +55,16 @@ public static class MatchScene
         Ui.Text("Hand", canvas.transform).gameObject.AddComponent<HandView>();
         TurnOrderPicker picker = Picker(canvas.transform);
         UI(canvas.transform);
+        Ui.Rect("MenuDarkness", canvas.transform).AddComponent<Image>().gameObject.AddComponent<MenuDarknessSM>();
+        CardDesigner();
+        RowButtons(canvas.transform);
+        FactionCardScrollView hand = HandViewer(canvas.transform);
+        AfterlifeViewerStateMachine afterlife = AfterlifeViewer(canvas.transform);
+        SkipButton skip = Ui.Button("SkipButton", canvas.transform, "Skip", null).gameObject.AddComponent<SkipButton>();
+        skip.GetComponent<Button>().onClick.AddListener(skip.SkipAction);
+        skip.closedPosition = new Vector2(-2000, 0);
 
-        Ui.Obj("MenuManager").AddComponent<MenuManager>().menus = new MoWGenericMenu[] { picker };
+        Ui.Obj("MenuManager").AddComponent<MenuManager>().menus = new MoWGenericMenu[] { picker, hand, afterlife };
 
         CardManager cm = Ui.Obj("CardManager").AddComponent<CardManager>();
         cm.pf_communityCard = Host.Asset(CommunityCardPrefab);
@@ -226,6 +234,106 @@ public static class MatchScene
         ui.oppRoundInd = Ui.Movement(opp, points);
     }
 
+    // The art and words CanvasCommCardDesigner composes a card from: one a colour (8) or a starting position (3).
+    static void CardDesigner()
+    {
+        CardDesignerManager cd = GameObject.Find("CardDesignerManager").GetComponent<CardDesignerManager>();
+        Sprite[] Sprites(int n) { Sprite[] s = new Sprite[n]; for (int i = 0; i < n; i++) s[i] = new Sprite(); return s; }
+        cd.borders = Sprites(8);
+        cd.headers = Sprites(3);
+        cd.commMoveBacks = Sprites(8);
+        cd.commMoveBacksRounded = Sprites(8);
+        cd.factIcons = Sprites(3);
+        cd.shieldBacks = Sprites(8);
+        cd.shieldBorders = Sprites(3);
+        cd.startingPosStrings = new[] { "Recruits ", "Loyalists ", "Allies " };
+        cd.communitiesStrings = new[] { "Law Enforcers", "Underground", "Religion", "Activists", "Union", "Entertainers", "Government", "Corporation" };
+    }
+
+    // RowSelectButtons: "RowButton1" .. "RowButton5", shown for the rows a SelectRow offers.
+    static void RowButtons(Transform canvas)
+    {
+        RowSelectButtons rows = Ui.Rect("RowSelectButtons", canvas).AddComponent<RowSelectButtons>();
+        rows.rowButtons = new GameObject[5];
+        for (int r = 1; r <= 5; r++)
+        {
+            int row = r;
+            rows.rowButtons[r - 1] = Ui.Button("RowButton" + r, rows.transform, "Row " + r, () => rows.Select(row)).gameObject;
+            rows.rowButtons[r - 1].SetActive(false);
+        }
+    }
+
+    // FactionCardScrollView: child 0 the viewport with ten card slots "HandCard0".. (CanvasFactionCard: the card's art,
+    // whose name "CardName" shows here, the eye icon, the button "HandCardButton0".. that picks it), the close button
+    // and the reopen button ("ReopenHandButton", a HideableCanvas).
+    static FactionCardScrollView HandViewer(Transform canvas)
+    {
+        GameObject go = Ui.Rect("FactionCardScrollView", canvas);
+        FactionCardScrollView view = go.AddComponent<FactionCardScrollView>();
+        view.openPosition = new Vector2(0, 300);
+        GameObject viewport = Ui.Rect("Viewport", go.transform);
+        view.cards = new CanvasFactionCard[10];
+        for (int i = 0; i < 10; i++)
+        {
+            CanvasFactionCard slot = Ui.Rect("HandCard" + i, viewport.transform).AddComponent<CanvasFactionCard>();
+            slot.sprite = Ui.Rect("CardArt", slot.transform).AddComponent<Image>();
+            Ui.Text("CardName", slot.sprite.transform).gameObject.AddComponent<SpriteName>().image = slot.sprite;
+            slot.visibleSprite = Ui.Rect("Visible", slot.transform).AddComponent<Image>();
+            GameObject art = slot.sprite.gameObject;
+            Button button = Ui.Button("HandCardButton" + i, slot.transform, null, () => view.PressedCardButton(art));
+            slot.button = button.gameObject;
+            slot.buttonText = Ui.Text("Label", button.transform);
+            slot.button.SetActive(false);
+        }
+        view.closeButton = Ui.Button("HandCloseButton", go.transform, "Close", view.Close).gameObject;
+        Button reopen = Ui.Button("ReopenHandButton", canvas, "Hand", view.Reopen);
+        view.reopenButton = reopen.gameObject.AddComponent<HideableCanvas>();
+        view.reopenButton.hiddenPosition = new Vector2(-2000, 0);
+        view.visibleEye = new Sprite();
+        view.notVisibleEye = new Sprite();
+        return view;
+    }
+
+    // AfterlifeViewerStateMachine: slides between hidden (point 0) and shown (point 1); child 0 the viewport with the
+    // filler's 80 card slots "AfterlifeCard0".. (CanvasCommCardDesigner: name, value, the button
+    // "AfterlifeCardButton0".. that picks the card for CommReviveSelect), and the close button.
+    static AfterlifeViewerStateMachine AfterlifeViewer(Transform canvas)
+    {
+        GameObject go = Ui.Rect("AfterlifeViewer", canvas);
+        Ui.Movement(go, new Vector3(0, -800, 0), Vector3.zero);
+        AfterlifeViewerStateMachine viewer = go.AddComponent<AfterlifeViewerStateMachine>();
+        GameObject viewport = Ui.Rect("Viewport", go.transform);
+        AfterlifeViewerFiller filler = viewport.AddComponent<AfterlifeViewerFiller>();
+        filler.cards = new CanvasCommCardDesigner[80];
+        for (int i = 0; i < 80; i++) filler.cards[i] = CanvasCard("AfterlifeCard" + i, viewport.transform, "AfterlifeCardButton" + i);
+        viewer.filler = filler;
+        viewer.closeButton = Ui.Button("AfterlifeCloseButton", go.transform, "Close", viewer.CloseAfterlifeViewer).gameObject;
+        return viewer;
+    }
+
+    static CanvasCommCardDesigner CanvasCard(string name, Transform parent, string buttonName)
+    {
+        GameObject go = Ui.Rect(name, parent, false);
+        CanvasCommCardDesigner card = go.AddComponent<CanvasCommCardDesigner>();
+        Image Img(string n) => Ui.Rect(n, go.transform).AddComponent<Image>();
+        card.border = Img("Border");
+        card.header = Img("Header");
+        card.commDrawIcons = new[] { Img("Draw0"), Img("Draw1"), Img("Draw2") };
+        card.commMoveBacks = new[] { Img("Move0"), Img("Move1"), Img("Move2") };
+        card.commMoveTexts = new Text[3];
+        for (int i = 0; i < 3; i++) card.commMoveTexts[i] = Ui.Text("MoveText", card.commMoveBacks[i].transform);
+        card.factionPlay = Img("FactionPlay");
+        card.shieldBack = Img("ShieldBack");
+        card.shieldBorder = Img("ShieldBorder");
+        card.artwork = Img("Art");
+        card.cardName = Ui.Text("Name", go.transform);
+        card.value = Ui.Text("Value", go.transform);
+        card.startPosAndSector = Ui.Text("Sector", go.transform);
+        card.button = Ui.Button(buttonName, go.transform, null, card.ButtonAction);
+        card.buttonText = Ui.Text("Label", card.button.transform);
+        return card;
+    }
+
     static GameObject NextMovementPrefab()
     {
         GameObject go = Ui.Rect("NextMovement");
@@ -236,10 +344,11 @@ public static class MatchScene
         return go;
     }
 
-    // The community card: child 0 the back, 1 the particles (CardParticleGeneric over three child systems), 2 and 3
-    // the button sprite and text, 4 the chain, 5 the value (CommCardDesigner.value), 6 the art, 7 the debug text
-    // (hidden), 8 the card button (GenericCardButton, tagged "CardButton", a 2D collider), 9 and 10 the face details
-    // the revive hides; BoardCard names it after its id and writes its place.
+    // The community card: child 0 the back, 1 the particles (CardParticleGeneric over three child systems), 2 the card
+    // button under the card (GenericCardButton, tagged "CardButton", a 2D collider that CardManager finds under the
+    // mouse; shown with its text, child 3, while the card is enlarged and offered to a faction card's choice), 4 the
+    // chain, 5 the value (CommCardDesigner.value), 6 the art, 7 the debug text (hidden), 8 the frame, 9 and 10 the face
+    // details the revive hides; BoardCard names it after its id and writes its place.
     static GameObject CommunityCardPrefab()
     {
         GameObject go = Ui.Obj("CommunityCard");
@@ -248,17 +357,19 @@ public static class MatchScene
         for (int i = 0; i < 3; i++) Ui.Obj("Particle" + i, particles.transform).AddComponent<ParticleSystem>();
         particles.AddComponent<ParticleSystem>();
         particles.AddComponent<CardParticleGeneric>();
-        Ui.Obj("ButtonSprite", go.transform).AddComponent<SpriteRenderer>();
-        Ui.Obj("ButtonText", go.transform).AddComponent<TextMesh>();
+        GameObject button = Ui.Obj("CardButton", go.transform, false);
+        button.transform.localPosition = new Vector3(0, -6, 0);
+        button.tag = "CardButton";
+        button.AddComponent<SpriteRenderer>();
+        button.AddComponent<Collider2D>().size = new Vector2(6, 3);
+        button.AddComponent<GenericCardButton>();
+        Ui.Obj("ButtonText", go.transform, false).AddComponent<TextMesh>();
         Ui.Obj("Chain", go.transform, false);
         GameObject value = Ui.Obj("Value", go.transform);
         value.AddComponent<MeshRenderer>();
         SpriteRenderer art = Ui.Obj("Art", go.transform).AddComponent<SpriteRenderer>();
         TextMesh debug = Ui.Obj("DebugText", go.transform, false).AddComponent<TextMesh>();
-        GameObject button = Ui.Obj("CardButton", go.transform);
-        button.tag = "CardButton";
-        button.AddComponent<Collider2D>().size = new Vector2(1, 1);
-        button.AddComponent<GenericCardButton>();
+        Ui.Obj("Frame", go.transform);
         Ui.Obj("Place", go.transform).AddComponent<TextMesh>();
         Ui.Obj("Icons", go.transform);
 
@@ -345,5 +456,16 @@ public class HandView : MonoBehaviour
         string hand = "";
         foreach (FactionCard card in FactionManager.instance.P1Hand) hand += (hand == "" ? "" : ", ") + card.cardID + " " + card.cardName;
         GetComponent<Text>().text = hand;
+    }
+}
+
+// Unity shows a card's art; here a Text under the Image names it (the art's path ends with the card's name).
+public class SpriteName : MonoBehaviour
+{
+    public Image image;
+
+    void Update()
+    {
+        GetComponent<Text>().text = image.sprite != null ? image.sprite.name.Substring(image.sprite.name.LastIndexOf('_') + 1) : "";
     }
 }

@@ -31,6 +31,7 @@ public class CommSelectAction : MoWAction
             CardManager.instance.cardButtonText = buttonText;
             GameManager.instance.possiblePicks = new List<CommunityCard>(possiblePicks);
             AssignOrigin();
+            if (Skippable) SkipButton.instance.OpenButton();
             CardManager.instance.DisableAllCardParticles();
             foreach (CommunityCard card in possiblePicks)
             {
@@ -57,6 +58,7 @@ public class CommSelectAction : MoWAction
         {
             if (selectionFinished)
             {
+                if (Skippable) SkipButton.instance.CloseButton();
                 RemoveActionFromList();
             }
             else

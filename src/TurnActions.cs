@@ -800,9 +800,11 @@ public class CommDragConsequence : MoWAction
             GameManager.instance.possiblePicks = new List<CommunityCard>(possibleDrags);
             UIManager.instance.selectingCardBackground = true;
             ShowPossibleMoves();
+            if (Skippable) SkipButton.instance.OpenButton();
         }
         else if (moveFinished)
         {
+            if (Skippable) SkipButton.instance.CloseButton();
             RemoveActionFromList();
         }
         else if (origin == ActionOrigins.gameManager)

@@ -1,0 +1,196 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+// Faction cards played by hand in a match against the AI, through the Player's commands: the card is the first of the
+// deck, drawn by the first community card the player moves (one that lets a faction card be played).
+public class EffectsTests
+{
+    // A match with the given cards as the local deck (in draw order), run until the first card is in hand and may be
+    // played (the head action is the faction play).
+    static TestGame PlayableInHand(params string[] cards)
+    {
+        var game = new TestGame();
+        game.LogIn(TestGame.NewAccount("effects"));
+        game.Run("click PlayAIButton");
+        game.Run("click DeckSelectButton0");
+        PlayerData.instance.localPlayer.cards = cards;
+        PlayerData.instance.selectedDeck.factions = (Factions)(int.Parse(cards[0].Substring(0, 2)) - 1);
+        Fast(() =>
+        {
+            if (GameObject.Find("PickSelfButton") != null) game.Run("click PickSelfButton");
+            MoWAction head = GameManager.instance?.GetCurrentAction();
+            if (GameManager.instance != null && GameManager.instance.round >= 1 && GameManager.instance.turn == 1 && head is CommDrag && head.inProcess && GameManager.instance.timeCounter > 0
+                && CardManager.instance.cardsOnBoard[3].Count > 0)
+            {
+                CommunityCard card = CardManager.instance.cardsOnBoard[3][0].GetComponent<CommunityCard>();
+                card.properties.factionDraws = 1;
+                Drag(game, card, card.properties.startingPosition == StartingPosition.recruits ? 2 : card.properties.startingPosition == StartingPosition.loyalists ? 1 : 0);
+            }
+            else if (head is CommDragConsequence && head.origin == ActionOrigins.gameManager && GameManager.instance.timeCounter > 0)
+            {
+                GameManager.instance.EndCurrentAction();
+            }
+            return head is FactPlayAction && head.inProcess && FactionManager.instance.P1Hand.Any(c => c.cardID == cards[0]);
+        }, 120);
+        return game;
+    }
+
+    static void Drag(TestGame game, CommunityCard card, int row)
+    {
+        game.Run("mouse " + card.cardID + " down");
+        game.Run("mouse " + card.cardID + " drag " + (CardManager.instance.xPositions[row] / 0.8f) + " 0");
+        game.Run("mouse " + card.cardID + " up");
+    }
+
+    // Plays the card in hand as a person does: drags it up onto the board and lets it go.
+    static void Play(TestGame game, string id, float x = 0)
+    {
+        game.Run("mouse " + id + " down");
+        game.Run("mouse " + id + " drag " + x + " 20");
+        game.Run("mouse " + id + " drag " + x + " 0");
+        game.Run("mouse " + id + " up");
+    }
+
+    // Frames of 0.05 s, without waiting for real time.
+    static void Fast(Func<bool> condition, double seconds)
+    {
+        var watch = System.Diagnostics.Stopwatch.StartNew();
+        while (!condition())
+        {
+            if (watch.Elapsed.TotalSeconds > seconds) throw new TimeoutException("condition not met: round " + GameManager.instance?.round + " turn " + GameManager.instance?.turn + " head " + GameManager.instance?.GetCurrentAction() + " faction " + string.Join(",", FactionManager.instance?.pendingFactionCards ?? new List<FactionCard>()) + "; " + Commands.Screen());
+            Host.Step(0.05f);
+            System.Threading.Thread.Sleep(1);
+        }
+    }
+
+    static MoWAction CardHead => FactionManager.instance.pendingFactionCards.Count > 0 && FactionManager.instance.pendingFactionCards[0].actions.Count > 0 ? FactionManager.instance.pendingFactionCards[0].actions[0] : null;
+
+    // Picks a card offered by a faction card's choice: a click shows it, its button (under it) takes it.
+    static void PickCard(TestGame game, CommunityCard card)
+    {
+        game.Run("mouse " + card.cardID + " up");
+        Fast(() => GameObject.Find("CardButton") != null, 5);
+        game.Run("mouse CardButton down");
+        game.Run("mouse CardButton up");
+    }
+
+    static List<CommunityCard> Offered => ((CommSelectAction)CardHead).possiblePicks;
+
+    [Fact]
+    public void KillCardTakesThePickedCardToTheAfterlife()
+    {
+        using var game = PlayableInHand("01-4-011", "01-4-011");
+        Play(game, "01-4-011");
+        Fast(() => CardHead is CommSelectAction && CardHead.inProcess, 30);
+        CommunityCard victim = Offered[0];
+        PickCard(game, victim);
+        Fast(() => CardManager.instance.afterlifeCards.Contains(victim.gameObject), 30);
+        Fast(() => FactionManager.instance.pendingFactionCards.Count == 0 || FactionManager.instance.pendingFactionCards[0] is EmptyFactionCard, 30);
+    }
+
+    [Fact]
+    public void ReviveTakesTheCardPickedInTheAfterlifeViewerToTheBoard()
+    {
+        using var game = PlayableInHand("04-1-003", "04-1-003");
+        Play(game, "04-1-003");
+        Fast(() => GameObject.Find("AfterlifeCardButton0") != null, 30);
+        CommunityCard dead = CardManager.instance.afterlifeCards[0].GetComponent<CommunityCard>();
+        Assert.Contains(dead.properties.cardName, game.Screen());
+        game.Run("click AfterlifeCardButton0");
+        Fast(() => CardHead is CommDragConsequence && CardHead.inProcess, 30);
+        Assert.Contains(dead.gameObject, CardManager.instance.plateauCards);
+        Drag(game, dead, 1);
+        Fast(() => CardManager.instance.cardsOnBoard[1].Contains(dead.gameObject), 30);
+    }
+
+    [Fact]
+    public void ValueChangeSetsThePickedCardAndASkipLeavesTheSecondChoice()
+    {
+        using var game = PlayableInHand("04-4-009", "04-4-009");
+        Play(game, "04-4-009");
+        Fast(() => CardHead is CommSelectAction && CardHead.inProcess && GameObject.Find("SkipButton").GetComponent<SkipButton>().state == MenuStates.open, 30);
+        CommunityCard card = Offered[0];
+        PickCard(game, card);
+        Fast(() => CardHead is CommSelectAction && CardHead.inProcess && ((CommSelectAction)CardHead).buttonText == "VALUE = 10", 30);
+        Assert.Equal(0, card.properties.value);
+        game.Run("click SkipButton");
+        Fast(() => FactionManager.instance.pendingFactionCards.Count == 0 || FactionManager.instance.pendingFactionCards[0] is EmptyFactionCard, 30);
+        Assert.DoesNotContain(CardManager.instance.cardsOnBoard.SelectMany(r => r), c => c.GetComponent<CommunityCard>().properties.value == 10 && c.GetComponent<CommunityCard>().properties.startingValue != 10);
+    }
+
+    [Fact]
+    public void RoundEffectAddsAndProtectsUntilItsOwnerStartsTheNextTurn()
+    {
+        using var game = PlayableInHand("03-2-012", "03-2-012");
+        Play(game, "03-2-012");
+        Fast(() => CardHead is CommSelectAction && CardHead.inProcess, 30);
+        CommunityCard card = Offered[0];
+        int before = card.properties.value;
+        PickCard(game, card);
+        Fast(() => RoundEffectManager.instance.roundEffects1.Count == 1, 30);
+        Assert.Equal(before + 18, card.properties.value);
+        Assert.True(card.statusManager.allyProtected);
+
+        Fast(() => { if (GameManager.instance.turn == 1 && GameManager.instance.GetCurrentAction() is FactPlayAction) GameManager.instance.EndCurrentAction(); return GameManager.instance.turn == 2; }, 60);
+        Fast(() => GameManager.instance.turn == 1, 60);
+        Assert.Empty(RoundEffectManager.instance.roundEffects1);
+        Assert.False(card.statusManager.allyProtected);
+    }
+
+    [Fact]
+    public void ShuffleOfTheRowPickedWithItsButtonKillsTheFirstCardAndDrawsTwoThere()
+    {
+        using var game = PlayableInHand("02-1-014", "02-1-014");
+        int row = CardManager.instance.cardsOnBoard[1].Count > 0 ? 1 : 2;
+        Play(game, "02-1-014");
+        Fast(() => GameObject.Find("RowButton" + row) != null, 30);
+        int before = CardManager.instance.cardsOnBoard[row].Count;
+        int dead = CardManager.instance.afterlifeCards.Count;
+        game.Run("click RowButton" + row);
+        Fast(() => FactionManager.instance.pendingFactionCards.Count == 0 || FactionManager.instance.pendingFactionCards[0] is EmptyFactionCard, 60);
+        Assert.Null(GameObject.Find("RowButton" + row));
+        Assert.Equal(dead + 1, CardManager.instance.afterlifeCards.Count);
+        Assert.Equal(before + 1, CardManager.instance.cardsOnBoard[row].Count);
+    }
+
+    [Fact]
+    public void LastingEffectCardDroppedOnARowStaysThere()
+    {
+        using var game = PlayableInHand("03-2-008", "03-2-008");
+        FactionCard card = FactionManager.instance.P1Hand.First(c => c.cardID == "03-2-008");
+        Play(game, "03-2-008", (CardManager.instance.xDivisions[1] + 10) / 0.9f);
+        Fast(() => FactionManager.instance.rowEffectsCards[0] == card, 30);
+        Assert.Equal(1, ((LastingEffectCard)card).currentRow);
+        Assert.DoesNotContain(card, FactionManager.instance.P1Hand);
+    }
+
+    [Fact]
+    public void ACardItsConditionRefusesStaysInHandWithTheMessage()
+    {
+        using var game = PlayableInHand("02-3-003", "02-3-003");
+        Play(game, "02-3-003");
+        game.Frames(0.5);
+        Assert.Contains("I can't play this faction card right now.", game.Screen());
+        Assert.Contains(FactionManager.instance.P1Hand, c => c.cardID == "02-3-003");
+        Assert.True(GameManager.instance.GetCurrentAction() is FactPlayAction);
+    }
+
+    // Each condition on an empty board (no cards in any row, none in the afterlife, no lasting effect placed).
+    [Theory]
+    [InlineData("Absorption_Condition"), InlineData("AscendedMaster_Condition"), InlineData("Banishment_Condition"), InlineData("DisputeResolution_Condition"),
+     InlineData("Divinity_Condition"), InlineData("Exfiltration_Condition"), InlineData("GiveAndTake_Condtion"), InlineData("IrresistibleCharm_Condition"),
+     InlineData("Kiytana_Condition"), InlineData("Manipulator_Condition"), InlineData("Maven_Condition"), InlineData("MindControl_Condition"),
+     InlineData("Number198_Condition"), InlineData("PhantomMoon_Condition"), InlineData("Pilgrimage_Condition"), InlineData("Presha_Condition"),
+     InlineData("Rayven_Condition"), InlineData("Scarecrow_Condition"), InlineData("TheGhostCipher_Condition"), InlineData("Utopious_Condition")]
+    public void EveryConditionRefusesOnAnEmptyBoard(string condition)
+    {
+        using var game = new TestGame();
+        new GameObject("CardManager").AddComponent<CardManager>();
+        new GameObject("FactionManager").AddComponent<FactionManager>();
+        var cond = (ConditionToPlay)new GameObject("Card").AddComponent(typeof(ConditionToPlay).Assembly.GetType(condition));
+        Assert.False(cond.CanPlayRightNow());
+    }
+}
