@@ -275,7 +275,7 @@ public static class MatchScene
         view.cards = new CanvasFactionCard[10];
         for (int i = 0; i < 10; i++)
         {
-            CanvasFactionCard slot = Ui.Rect("HandCard" + i, viewport.transform).AddComponent<CanvasFactionCard>();
+            CanvasFactionCard slot = view.cards[i] = Ui.Rect("HandCard" + i, viewport.transform).AddComponent<CanvasFactionCard>();
             slot.sprite = Ui.Rect("CardArt", slot.transform).AddComponent<Image>();
             Ui.Text("CardName", slot.sprite.transform).gameObject.AddComponent<SpriteName>().image = slot.sprite;
             slot.visibleSprite = Ui.Rect("Visible", slot.transform).AddComponent<Image>();
@@ -347,8 +347,8 @@ public static class MatchScene
     // The community card: child 0 the back, 1 the particles (CardParticleGeneric over three child systems), 2 the card
     // button under the card (GenericCardButton, tagged "CardButton", a 2D collider that CardManager finds under the
     // mouse; shown with its text, child 3, while the card is enlarged and offered to a faction card's choice), 4 the
-    // chain, 5 the value (CommCardDesigner.value), 6 the art, 7 the debug text (hidden), 8 the frame, 9 and 10 the face
-    // details the revive hides; BoardCard names it after its id and writes its place.
+    // chain, 5 the value (CommCardDesigner.value), 6 the art, 7 the debug text (hidden), 8 the place BoardCard writes,
+    // 9 and 10 the face details the revive hides; BoardCard names it after its id.
     static GameObject CommunityCardPrefab()
     {
         GameObject go = Ui.Obj("CommunityCard");
@@ -369,8 +369,8 @@ public static class MatchScene
         value.AddComponent<MeshRenderer>();
         SpriteRenderer art = Ui.Obj("Art", go.transform).AddComponent<SpriteRenderer>();
         TextMesh debug = Ui.Obj("DebugText", go.transform, false).AddComponent<TextMesh>();
-        Ui.Obj("Frame", go.transform);
         Ui.Obj("Place", go.transform).AddComponent<TextMesh>();
+        Ui.Obj("Details", go.transform);
         Ui.Obj("Icons", go.transform);
 
         go.AddComponent<CardComp>().cardType = CardType.community;
@@ -436,7 +436,7 @@ public class BoardCard : MonoBehaviour
     void Start()
     {
         card = GetComponent<CommunityCard>();
-        place = transform.GetChild(9).GetComponent<TextMesh>();
+        place = transform.GetChild(8).GetComponent<TextMesh>();
     }
 
     void Update()

@@ -144,7 +144,8 @@ public class EffectsTests
     public void ShuffleOfTheRowPickedWithItsButtonKillsTheFirstCardAndDrawsTwoThere()
     {
         using var game = PlayableInHand("02-1-014", "02-1-014");
-        int row = CardManager.instance.cardsOnBoard[1].Count > 0 ? 1 : 2;
+        int row = 1;
+        if (CardManager.instance.cardsOnBoard[1].Count == 0) CardManager.instance.MoveCard(CardManager.instance.deckCards[0], 1);
         Play(game, "02-1-014");
         Fast(() => GameObject.Find("RowButton" + row) != null, 30);
         int before = CardManager.instance.cardsOnBoard[row].Count;

@@ -219,8 +219,9 @@ public class FriendsTests
             foreach (var (peer, name) in new[] { (winner, other), (loser, rival) })
                 peer.Emit("player requestRoom", new Dictionary<string, object> { ["name"] = name, ["roomType"] = "profile" + me,
                     ["avatar"] = "0", ["mmr"] = 1000, ["cards"] = "01-1-001/01-1-002", ["faction"] = "alphaguard" });
-            Assert.True(SpinWait.SpinUntil(() => winner.Got("other joined room"), 10000));
-            winner.Emit("end game", "normalWin");
+            Assert.True(SpinWait.SpinUntil(() => winner.Got("other joined room") || loser.Got("other joined room"), 10000));
+            Peer host = winner.Got("other joined room") ? winner : loser;
+            host.Emit("end game", host == winner ? "normalWin" : "normalDefeat");
             Assert.True(SpinWait.SpinUntil(() => winner.Got("End Game"), 10000));
         }
         game.LogIn(me);
