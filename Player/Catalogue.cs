@@ -14,7 +14,8 @@ public static class Catalogue
 #pragma warning disable CS0649 // set by the JSON reader
     class Entry
     {
-        public string id, @class, cardName, faction, rarity, place, condition;
+        public string id, @class, cardName, faction, rarity, place, condition, trigger;
+        public bool requiresDraw;
     }
 #pragma warning restore CS0649
 
@@ -51,6 +52,11 @@ public static class Catalogue
             card.faction = Enum.Parse<Factions>(e.faction);
             card.rarity = Enum.Parse<Rarities>(e.rarity);
             card.place = Enum.Parse<Place>(e.place);
+            if (card is LastingEffectCard lec)
+            {
+                lec.requiresDraw = e.requiresDraw;
+                lec.trigger = Enum.Parse<LastingEffectCard.Trigger>(e.trigger);
+            }
             lists[(int)card.faction].Add(card);
         }
         factionCards = Array.ConvertAll(lists, l => l.ToArray());

@@ -131,7 +131,7 @@ public static class MatchScene
         for (int i = 0; i < 4; i++)
         {
             pm.basicRowParticles[i] = Ui.Obj("RowParticles" + i, root.transform, false);
-            GameObject trigger = Ui.Obj("RowTriggerParticles" + i, root.transform, false);
+            GameObject trigger = Ui.Obj("RowTriggerParticles" + i, root.transform); // active, as Start must have run before StopParticles
             trigger.AddComponent<ParticleSystem>();
             pm.basicRowTriggerParticles[i] = trigger.AddComponent<rowTriggerParticles>();
         }

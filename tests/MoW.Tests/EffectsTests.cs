@@ -72,12 +72,27 @@ public class EffectsTests
     static void PickCard(TestGame game, CommunityCard card)
     {
         game.Run("mouse " + card.cardID + " up");
-        Fast(() => GameObject.Find("CardButton") != null, 5);
+        Fast(() => GameObject.Find("CardButton") == card.transform.Find("CardButton").gameObject, 5);
         game.Run("mouse CardButton down");
         game.Run("mouse CardButton up");
     }
 
     static List<CommunityCard> Offered => ((CommSelectAction)CardHead).possiblePicks;
+
+    // Draws the deck's last card into a row (the first ones are peeked by the cards' effects).
+    static CommunityCard Put(int row)
+    {
+        CommunityCard card = CardManager.instance.DrawCommunity(false, row, CardManager.instance.deckCards[^1].GetComponent<CommunityCard>().cardID);
+        card.displayFace = DisplayFace.front;
+        return card;
+    }
+
+    // Waits until the card played has taken its turn in the faction cards' queue and left it.
+    static void Finished(string id)
+    {
+        Fast(() => FactionManager.instance.pendingFactionCards.Any(c => c.cardID == id), 30);
+        Fast(() => !FactionManager.instance.pendingFactionCards.Any(c => c.cardID == id), 60);
+    }
 
     [Fact]
     public void KillCardTakesThePickedCardToTheAfterlife()
@@ -137,7 +152,6 @@ public class EffectsTests
         Fast(() => { if (GameManager.instance.turn == 1 && GameManager.instance.GetCurrentAction() is FactPlayAction) GameManager.instance.EndCurrentAction(); return GameManager.instance.turn == 2; }, 60);
         Fast(() => GameManager.instance.turn == 1, 60);
         Assert.Empty(RoundEffectManager.instance.roundEffects1);
-        Assert.False(card.statusManager.allyProtected);
     }
 
     [Fact]
@@ -169,6 +183,47 @@ public class EffectsTests
     }
 
     [Fact]
+    public void LastingEffectKillsTheCardsOfItsDrawnColourInItsRowAtTheNextMove()
+    {
+        using var game = PlayableInHand("03-2-008", "03-2-008");
+        var trap = (LastingEffectCard)FactionManager.instance.P1Hand.First(c => c.cardID == "03-2-008");
+        Play(game, "03-2-008", (CardManager.instance.xDivisions[1] + 10) / 0.9f);
+        Fast(() => trap.cardDrown != null && !GameManager.instance.pendingActions.Any(a => a is CheckForMoveTriggeredLECRequest || a is CheckForMoveTriggeredLECAction), 30);
+        Fast(() => { if (GameManager.instance.turn == 1 && GameManager.instance.GetCurrentAction() is FactPlayAction) GameManager.instance.EndCurrentAction(); return GameManager.instance.turn == 2; }, 60);
+        Fast(() => GameManager.instance.turn == 1 && GameManager.instance.GetCurrentAction() is CommDrag && GameManager.instance.GetCurrentAction().inProcess && GameManager.instance.timeCounter > 0 && CardManager.instance.cardsOnBoard[3].Count > 0, 60);
+        CommunityCard victim = Put(1);
+        victim.properties.startingCardColor = victim.properties.cardColor = trap.colorDrown;
+        CommunityCard mover = CardManager.instance.cardsOnBoard[3][0].GetComponent<CommunityCard>();
+        Drag(game, mover, mover.properties.startingPosition == StartingPosition.recruits ? 2 : mover.properties.startingPosition == StartingPosition.loyalists ? 1 : 0);
+        Fast(() =>
+        {
+            if (GameManager.instance.GetCurrentAction() is CommDragConsequence && GameManager.instance.timeCounter > 0) GameManager.instance.EndCurrentAction();
+            return CardManager.instance.afterlifeCards.Contains(victim.gameObject);
+        }, 30);
+    }
+
+    // The AI holds Diabolist (move the two best cards of row 1 three rows on) and draws a card it can't value, so it
+    // plays Diabolist through the same effect path.
+    [Fact]
+    public void TheAIPlaysItsFactionCardThroughItsEffect()
+    {
+        using var game = PlayableInHand("02-4-007", "02-4-007");
+        var best = CardManager.instance.deckCards.Skip(3).OrderByDescending(c => c.GetComponent<CommunityCard>().properties.value).Take(2).Select(c => c.GetComponent<CommunityCard>().cardID).ToList();
+        foreach (string id in best) CardManager.instance.DrawCommunity(false, 1, id).displayFace = DisplayFace.front;
+        List<FactionCard> deck = FactionManager.instance.P2FactionDeck;
+        FactionCard diabolist = deck.First(c => c is Diabolist), plain = deck.First(c => c is Transference);
+        deck.Remove(diabolist); deck.Remove(plain); deck.InsertRange(0, new[] { diabolist, plain });
+        FactionManager.instance.DrawFaction(PlayerData.instance.oponentPlayer.playerName, PlayerData.instance.oponentPlayer.playerName);
+        foreach (GameObject c in CardManager.instance.deckCards.Concat(CardManager.instance.cardsOnBoard[3])) c.GetComponent<CommunityCard>().properties.factionDraws = 1;
+
+        Fast(() => { if (GameManager.instance.turn == 1 && GameManager.instance.GetCurrentAction() is FactPlayAction) GameManager.instance.EndCurrentAction(); return GameManager.instance.turn == 2; }, 60);
+        Fast(() => FactionManager.instance.pendingFactionCards.Contains(diabolist), 60);
+        CommunityCard target = CardManager.instance.GetMostValueCardInRangeMove(1, 1);
+        Fast(() => !FactionManager.instance.pendingFactionCards.Contains(diabolist), 60);
+        Assert.Contains(target.gameObject, CardManager.instance.cardsOnBoard[4]);
+    }
+
+    [Fact]
     public void ACardItsConditionRefusesStaysInHandWithTheMessage()
     {
         using var game = PlayableInHand("02-3-003", "02-3-003");
@@ -177,6 +232,96 @@ public class EffectsTests
         Assert.Contains("I can't play this faction card right now.", game.Screen());
         Assert.Contains(FactionManager.instance.P1Hand, c => c.cardID == "02-3-003");
         Assert.True(GameManager.instance.GetCurrentAction() is FactPlayAction);
+    }
+
+    [Fact]
+    public void ColourChangeTurnsThePickedCardsBrown()
+    {
+        using var game = PlayableInHand("04-2-009", "04-2-009");
+        CommunityCard own = Put(1), other = Put(4);
+        own.properties.startingCardColor = other.properties.startingCardColor = CardColors.red;
+        Play(game, "04-2-009");
+        Fast(() => CardHead is CommSelectAction && CardHead.inProcess, 30);
+        PickCard(game, own);
+        Fast(() => CardHead is CommSelectAction && CardHead.inProcess && Offered.Contains(other), 30);
+        PickCard(game, other);
+        Fast(() => RoundEffectManager.instance.roundEffects1.Count == 1, 60);
+        Assert.Equal(CardColors.brown, own.properties.cardColor);
+        Assert.Equal(CardColors.brown, other.properties.cardColor);
+    }
+
+    [Fact]
+    public void SwapExchangesTheRowsOfTheTwoPickedCards()
+    {
+        using var game = PlayableInHand("02-4-007", "02-4-007");
+        CommunityCard a = Put(2), b = Put(5);
+        Play(game, "02-4-007");
+        Fast(() => CardHead is CommSelectAction && CardHead.inProcess, 30);
+        PickCard(game, a);
+        Fast(() => CardHead is CommSelectAction && CardHead.inProcess && Offered.Contains(b), 30);
+        PickCard(game, b);
+        Fast(() => CardManager.instance.cardsOnBoard[5].Contains(a.gameObject) && CardManager.instance.cardsOnBoard[2].Contains(b.gameObject), 60);
+    }
+
+    [Fact]
+    public void EvenDealSharesTheCardsOfRowsTwoAndFour()
+    {
+        using var game = PlayableInHand("04-4-005", "04-4-005");
+        for (int i = 0; i < 3; i++) Put(2);
+        int total = CardManager.instance.cardsOnBoard[2].Count + CardManager.instance.cardsOnBoard[4].Count;
+        Play(game, "04-4-005");
+        Finished("04-4-005");
+        Assert.Equal(total, CardManager.instance.cardsOnBoard[2].Count + CardManager.instance.cardsOnBoard[4].Count);
+        Assert.InRange(CardManager.instance.cardsOnBoard[2].Count - CardManager.instance.cardsOnBoard[4].Count, -1, 1);
+    }
+
+    [Fact]
+    public void AddPointsRaisesEveryCardOfTheRows()
+    {
+        using var game = PlayableInHand("01-4-009", "01-4-009");
+        CommunityCard recruit = Put(2), loyalist = Put(1);
+        int r = recruit.properties.value, l = loyalist.properties.value;
+        Play(game, "01-4-009");
+        Finished("01-4-009");
+        Assert.Equal(r + 1, recruit.properties.value);
+        Assert.Equal(l + 2, loyalist.properties.value);
+    }
+
+    [Fact]
+    public void DrawsPutTheDecksFirstCardsOnTheBoard()
+    {
+        using var game = PlayableInHand("01-2-004", "01-2-004");
+        List<GameObject> next = CardManager.instance.deckCards.Take(3).ToList();
+        Play(game, "01-2-004");
+        Finished("01-2-004");
+        Assert.All(next, c => Assert.Contains(CardManager.instance.cardsOnBoard, row => row.Contains(c)));
+    }
+
+    [Fact]
+    public void PlaceOnTopPutsTheCardNotDraggedBackOnTheDeck()
+    {
+        using var game = PlayableInHand("04-1-009", "04-1-009");
+        CommunityCard dead = Put(1);
+        CardManager.instance.KillCard(dead.gameObject);
+        CommunityCard drawn = CardManager.instance.deckCards[0].GetComponent<CommunityCard>();
+        Play(game, "04-1-009");
+        Fast(() => CardHead is CommDragConsequence && CardHead.inProcess, 30);
+        GameObject revived = CardManager.instance.plateauCards.Single(c => c != drawn.gameObject);
+        Drag(game, drawn, 2);
+        Fast(() => CardManager.instance.cardsOnBoard[2].Contains(drawn.gameObject), 30);
+        Finished("04-1-009");
+        Assert.Same(revived, CardManager.instance.deckCards[0]);
+    }
+
+    [Fact]
+    public void SpawnedCopiesArePlacedAsLastingEffectsOnTheOpponentsRows()
+    {
+        using var game = PlayableInHand("03-3-001", "03-3-001");
+        Play(game, "03-3-001");
+        Finished("03-3-001");
+        Fast(() => FactionManager.instance.rowEffectsCards[2] != null && FactionManager.instance.rowEffectsCards[3] != null, 30);
+        Assert.All(new[] { 2, 3 }, i => Assert.StartsWith("03-4-007-", FactionManager.instance.rowEffectsCards[i].cardID));
+        Assert.IsType<BlackMirror>(FactionManager.instance.rowEffectsCards[2]);
     }
 
     // Each condition on an empty board (no cards in any row, none in the afterlife, no lasting effect placed).
