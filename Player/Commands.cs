@@ -142,13 +142,6 @@ public static class Commands
         if (x != "" && y != "")
             position = new Vector3(float.Parse(x, CultureInfo.InvariantCulture), float.Parse(y, CultureInfo.InvariantCulture), 0);
         Host.Mouse(target, evt, position);
-        // Unity sends OnMouseOver each frame the pointer is over the object: after the press and each drag too.
-        if (evt != "up") foreach (MonoBehaviour script in target.GetComponents<MonoBehaviour>())
-                for (Type type = script.GetType(); type != typeof(MonoBehaviour); type = type.BaseType)
-                {
-                    MethodInfo over = type.GetMethod("OnMouseOver", BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.DeclaredOnly);
-                    if (over != null) { over.Invoke(script, null); break; }
-                }
     }
 
     // A card by its id (card objects have no names of their own): the one out of the deck first.

@@ -93,7 +93,8 @@ namespace UnityEngine
             if (evt == "down") Input.Set(KeyCode.Mouse0, true);
             if (evt == "up") Input.Set(KeyCode.Mouse0, false);
             if (target == null || !target.activeInHierarchy) return;
-            foreach (string message in evt == "down" ? new[] { "OnMouseDown" } : evt == "drag" ? new[] { "OnMouseDrag" } : new[] { "OnMouseUpAsButton", "OnMouseUp" })
+            // OnMouseOver comes each frame the pointer is over the object: after the press and each drag too.
+            foreach (string message in evt == "down" ? new[] { "OnMouseDown", "OnMouseOver" } : evt == "drag" ? new[] { "OnMouseDrag", "OnMouseOver" } : new[] { "OnMouseUpAsButton", "OnMouseUp" })
                 foreach (Component c in target.components.ToArray())
                 {
                     MethodInfo m = Messages.Of(c).Get(message);
