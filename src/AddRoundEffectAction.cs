@@ -29,6 +29,7 @@ public class AddRoundEffectRequest : MoWAction
                                   + "/" + face
                                   + "/" + currentOwner;
             NetworkManager.instance.SendAction(actionString);
+            PlayerData.instance.isWaitingForServer = true;
         }
         else if (!PlayerData.instance.isWaitingForServer)
         {

@@ -300,7 +300,6 @@ public class PlayerData : MonoBehaviour
                 next = new RemoveRECAction(a[2], a[3], a[4]);
                 break;
             case "AddRoundEffectAction":
-                list = "faction";
                 next = new AddRoundEffectAction(a[3], a[5], a[2], a[4]);
                 break;
             case "AddRECToListAction":

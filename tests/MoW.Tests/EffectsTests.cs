@@ -154,6 +154,17 @@ public class EffectsTests
         Assert.Empty(RoundEffectManager.instance.roundEffects1);
     }
 
+    // Poison asks for nothing when played: it joins the round effects after it has left the faction cards' queue.
+    [Fact]
+    public void RoundEffectWithoutAChoiceJoinsTheRoundEffectsAndTheTurnGoesOn()
+    {
+        using var game = PlayableInHand("03-2-009", "03-2-009");
+        Play(game, "03-2-009");
+        Finished("03-2-009");
+        Fast(() => RoundEffectManager.instance.roundEffects1.Any(c => c.cardID == "03-2-009"), 30);
+        Fast(() => { if (GameManager.instance.turn == 1 && GameManager.instance.GetCurrentAction() is FactPlayAction) GameManager.instance.EndCurrentAction(); return GameManager.instance.turn == 2; }, 60);
+    }
+
     [Fact]
     public void ShuffleOfTheRowPickedWithItsButtonKillsTheFirstCardAndDrawsTwoThere()
     {
