@@ -87,6 +87,12 @@ public class EffectsTests
         return card;
     }
 
+    // Lets the local turn run out (its faction play ended unplayed) until the opponent's turn starts.
+    static void PassTurn()
+    {
+        Fast(() => { if (GameManager.instance.turn == 1 && GameManager.instance.GetCurrentAction() is FactPlayAction) GameManager.instance.EndCurrentAction(); return GameManager.instance.turn == 2; }, 60);
+    }
+
     // Waits until the card played has taken its turn in the faction cards' queue and left it.
     static void Finished(string id)
     {
@@ -149,7 +155,7 @@ public class EffectsTests
         Assert.Equal(before + 18, card.properties.value);
         Assert.True(card.statusManager.allyProtected);
 
-        Fast(() => { if (GameManager.instance.turn == 1 && GameManager.instance.GetCurrentAction() is FactPlayAction) GameManager.instance.EndCurrentAction(); return GameManager.instance.turn == 2; }, 60);
+        PassTurn();
         Fast(() => GameManager.instance.turn == 1, 60);
         Assert.Empty(RoundEffectManager.instance.roundEffects1);
     }
@@ -162,7 +168,7 @@ public class EffectsTests
         Play(game, "03-2-009");
         Finished("03-2-009");
         Fast(() => RoundEffectManager.instance.roundEffects1.Any(c => c.cardID == "03-2-009"), 30);
-        Fast(() => { if (GameManager.instance.turn == 1 && GameManager.instance.GetCurrentAction() is FactPlayAction) GameManager.instance.EndCurrentAction(); return GameManager.instance.turn == 2; }, 60);
+        PassTurn();
     }
 
     [Fact]
@@ -200,7 +206,7 @@ public class EffectsTests
         var trap = (LastingEffectCard)FactionManager.instance.P1Hand.First(c => c.cardID == "03-2-008");
         Play(game, "03-2-008", (CardManager.instance.xDivisions[1] + 10) / 0.9f);
         Fast(() => trap.cardDrown != null && !GameManager.instance.pendingActions.Any(a => a is CheckForMoveTriggeredLECRequest || a is CheckForMoveTriggeredLECAction), 30);
-        Fast(() => { if (GameManager.instance.turn == 1 && GameManager.instance.GetCurrentAction() is FactPlayAction) GameManager.instance.EndCurrentAction(); return GameManager.instance.turn == 2; }, 60);
+        PassTurn();
         Fast(() => GameManager.instance.turn == 1 && GameManager.instance.GetCurrentAction() is CommDrag && GameManager.instance.GetCurrentAction().inProcess && GameManager.instance.timeCounter > 0 && CardManager.instance.cardsOnBoard[3].Count > 0, 60);
         CommunityCard victim = Put(1);
         victim.properties.startingCardColor = victim.properties.cardColor = trap.colorDrown;
@@ -227,7 +233,7 @@ public class EffectsTests
         FactionManager.instance.DrawFaction(PlayerData.instance.oponentPlayer.playerName, PlayerData.instance.oponentPlayer.playerName);
         foreach (GameObject c in CardManager.instance.deckCards.Concat(CardManager.instance.cardsOnBoard[3])) c.GetComponent<CommunityCard>().properties.factionDraws = 1;
 
-        Fast(() => { if (GameManager.instance.turn == 1 && GameManager.instance.GetCurrentAction() is FactPlayAction) GameManager.instance.EndCurrentAction(); return GameManager.instance.turn == 2; }, 60);
+        PassTurn();
         Fast(() => FactionManager.instance.pendingFactionCards.Contains(diabolist), 60);
         CommunityCard target = CardManager.instance.GetMostValueCardInRangeMove(1, 1);
         Fast(() => !FactionManager.instance.pendingFactionCards.Contains(diabolist), 60);
