@@ -111,7 +111,9 @@ public class MatchTests
         bool iLead = mine.properties.value > theirs.properties.value;
         Fast(() => GameManager.instance.pendingActions.Any(a => a is TurnOrderPickAction) || GameManager.instance.round > 0, 30);
         Assert.Equal(iLead, GameManager.instance.round == 0);
-        Assert.Equal(2, CardManager.instance.afterlifeCards.Count);
+        // The leaders' cards die (a tie killed two more before the redraw).
+        Assert.Contains(mine.gameObject, CardManager.instance.afterlifeCards);
+        Assert.Contains(theirs.gameObject, CardManager.instance.afterlifeCards);
     }
 
     [Fact]
