@@ -16,6 +16,7 @@ public static class Catalogue
     {
         public string id, @class, cardName, faction, rarity, place, condition, trigger;
         public bool requiresDraw;
+        public JObject values; // the card's own inspector fields, by name
     }
 #pragma warning restore CS0649
 
@@ -57,6 +58,7 @@ public static class Catalogue
                 lec.requiresDraw = e.requiresDraw;
                 lec.trigger = Enum.Parse<LastingEffectCard.Trigger>(e.trigger);
             }
+            if (e.values != null) JsonConvert.PopulateObject(e.values.ToString(), card);
             lists[(int)card.faction].Add(card);
         }
         factionCards = Array.ConvertAll(lists, l => l.ToArray());

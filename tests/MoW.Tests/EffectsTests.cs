@@ -112,6 +112,37 @@ public class EffectsTests
         Fast(() => FactionManager.instance.pendingFactionCards.Count == 0 || FactionManager.instance.pendingFactionCards[0] is EmptyFactionCard, 30);
     }
 
+    // Kill Card's colours come from its catalogue entry: red first, then black.
+    [Fact]
+    public void KillCardOffersTheCardsOfItsColoursAndKillsThePickedOne()
+    {
+        using var game = PlayableInHand("02-1-017", "02-1-017");
+        CommunityCard red = Put(1), blue = Put(4);
+        red.properties.startingCardColor = red.properties.cardColor = CardColors.red;
+        blue.properties.startingCardColor = blue.properties.cardColor = CardColors.blue;
+        Play(game, "02-1-017");
+        Fast(() => CardHead is CommSelectAction && CardHead.inProcess, 30);
+        Assert.Contains(red, Offered);
+        Assert.All(Offered, c => Assert.Equal(CardColors.red, c.properties.cardColor));
+        PickCard(game, red);
+        Fast(() => CardManager.instance.afterlifeCards.Contains(red.gameObject), 30);
+    }
+
+    // Move Cards' catalogue entry: blue cards, two rows toward the local side.
+    [Fact]
+    public void MoveCardsMovesACardOfItsColourByItsSize()
+    {
+        using var game = PlayableInHand("01-4-004", "01-4-004");
+        CommunityCard card = Put(4);
+        card.properties.startingCardColor = card.properties.cardColor = CardColors.blue;
+        Play(game, "01-4-004");
+        Fast(() => CardHead is CommDragConsequence && CardHead.inProcess, 30);
+        Assert.All(((CommDragConsequence)CardHead).possibleDrags, c => Assert.Equal(CardColors.blue, c.properties.cardColor));
+        Drag(game, card, 2);
+        Fast(() => CardManager.instance.cardsOnBoard[2].Contains(card.gameObject), 30);
+        Finished("01-4-004");
+    }
+
     [Fact]
     public void ReviveTakesTheCardPickedInTheAfterlifeViewerToTheBoard()
     {
