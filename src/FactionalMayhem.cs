@@ -7,9 +7,17 @@ public class FactionalMayhem : FactionCard
     [HideInInspector]
     public int counter;
     private bool alreadySelectedCard;
+    private int factionDrawRow = 5;
     public FactionalMayhem()
     {
 
+    }
+
+    // The person's side: the same draws, the cards that give a faction draw going to the local player's row 1.
+    public override void CustomUpdate()
+    {
+        factionDrawRow = 1;
+        CustomAIUpdate();
     }
 
     public override void CustomAIUpdate()
@@ -32,7 +40,7 @@ public class FactionalMayhem : FactionCard
                 {
                     if (((CommDrawAction)actions[0]).cardDraw.properties.factionDraws > 0)
                     {
-                        CardManager.instance.MoveCard(((CommDrawAction)actions[0]).cardDraw.gameObject, 5);
+                        CardManager.instance.MoveCard(((CommDrawAction)actions[0]).cardDraw.gameObject, factionDrawRow);
                     }
                     alreadySelectedCard = true;
                 }

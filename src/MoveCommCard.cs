@@ -21,6 +21,7 @@ public class MoveCommCard : FactionCard
 
     bool addedDrawActions;
     int drawTimer;
+    List<CardAndPosition> positions;
 
 
     public override void CustomUpdate()
@@ -31,11 +32,21 @@ public class MoveCommCard : FactionCard
             movementsLeft = totalMovements;
             possibleCards = new List<CommunityCard>();
             alreadyMovedCards = new List<CommunityCard>();
+            positions = new List<CardAndPosition>();
         }
         else
         {
             if (actions.Count == 0)
             {
+                foreach (CardAndPosition item in positions)
+                {
+                    if (CardManager.instance.FindCurrentPosition(item.card) != item.position)
+                    {
+                        alreadyMovedCards.Add(item.card);
+                    }
+                }
+                positions.Clear();
+
                 if (movementsLeft > 0)
                 {
                     possibleCards.Clear();
@@ -48,11 +59,15 @@ public class MoveCommCard : FactionCard
 
                             if (!commCard.properties.isLocked)
                                 if (!alreadyMovedCards.Contains(commCard))
+                                {
                                     possibleCards.Add(commCard);
+                                    positions.Add(new CardAndPosition(commCard, i));
+                                }
                         }
                     }
 
                     actions.Add(new CommDragConsequence(possibleCards, 1, ambivalentMovements, false, false));
+                    movementsLeft--;
                 }
                 else
                 {
@@ -78,7 +93,6 @@ public class MoveCommCard : FactionCard
                     else
                     {
                         FactionManager.instance.pendingFactionCards.Remove(this);
-                        GameManager.instance.pendingActions.Remove(GameManager.instance.pendingActions[0]);
                     }
                 }
             }
@@ -91,7 +105,7 @@ public class MoveCommCard : FactionCard
                 }
 
                 //Removing first card action IF IT IS A COMMDRAW
-                if (drawTimer % 75 == 0 && actions[0].GetType() == typeof(CommDrawRequestAction))
+                if (drawTimer % 75 == 0 && actions.Count > 0 && actions[0].GetType() == typeof(CommDrawRequestAction))
                 {
                     actions.Remove(actions[0]);
                 }

@@ -10,6 +10,54 @@ public class TheRecruiter : FactionCard
   private int valueToAdd = 0;
   int tempScore = 0;
   private int processTicks;
+  private int nextColor;
+
+  // The person's side: a card of each colour, from the rows the AI side looks in, moved two rows toward the local side.
+  public override void CustomUpdate()
+  {
+    if (!inProcess)
+    {
+      inProcess = true;
+      nextColor = 0;
+    }
+    else if (actions.Count > 0)
+    {
+      actions[0].CustomUpdate();
+    }
+    else
+    {
+      CardManager.instance.DisableAllCardParticles();
+
+      if (nextColor < colorsToMove.Length)
+      {
+        List<CommunityCard> cards = new List<CommunityCard>();
+
+        for (int i = 1; i < 6; i++)
+        {
+          foreach (GameObject card in CardManager.instance.cardsOnBoard[i])
+          {
+            CommunityCard commCard = card.GetComponent<CommunityCard>();
+
+            if (commCard.properties.cardColor == colorsToMove[nextColor] && !commCard.statusManager.allyProtected && !commCard.statusManager.frozen)
+            {
+              cards.Add(commCard);
+            }
+          }
+        }
+
+        if (cards.Count > 0)
+        {
+          actions.Add(new CommDragConsequence(cards, 2, false, true, false));
+        }
+
+        nextColor++;
+      }
+      else
+      {
+        FinishAllCardActions();
+      }
+    }
+  }
 
   public override void CustomAIUpdate()
   { 

@@ -87,6 +87,14 @@ public class EffectsTests
         return card;
     }
 
+    // The same, in the given colour.
+    static CommunityCard Put(int row, CardColors color)
+    {
+        CommunityCard card = Put(row);
+        card.properties.startingCardColor = card.properties.cardColor = color;
+        return card;
+    }
+
     // Lets the local turn run out (its faction play ended unplayed) until the opponent's turn starts.
     static void PassTurn()
     {
@@ -117,9 +125,8 @@ public class EffectsTests
     public void KillCardOffersTheCardsOfItsColoursAndKillsThePickedOne()
     {
         using var game = PlayableInHand("02-1-017", "02-1-017");
-        CommunityCard red = Put(1), blue = Put(4);
-        red.properties.startingCardColor = red.properties.cardColor = CardColors.red;
-        blue.properties.startingCardColor = blue.properties.cardColor = CardColors.blue;
+        CommunityCard red = Put(1, CardColors.red);
+        Put(4, CardColors.blue);
         Play(game, "02-1-017");
         Fast(() => CardHead is CommSelectAction && CardHead.inProcess, 30);
         Assert.Contains(red, Offered);
@@ -133,14 +140,84 @@ public class EffectsTests
     public void MoveCardsMovesACardOfItsColourByItsSize()
     {
         using var game = PlayableInHand("01-4-004", "01-4-004");
-        CommunityCard card = Put(4);
-        card.properties.startingCardColor = card.properties.cardColor = CardColors.blue;
+        CommunityCard card = Put(4, CardColors.blue);
         Play(game, "01-4-004");
         Fast(() => CardHead is CommDragConsequence && CardHead.inProcess, 30);
         Assert.All(((CommDragConsequence)CardHead).possibleDrags, c => Assert.Equal(CardColors.blue, c.properties.cardColor));
         Drag(game, card, 2);
         Fast(() => CardManager.instance.cardsOnBoard[2].Contains(card.gameObject), 30);
         Finished("01-4-004");
+    }
+
+    // Move Comm Card: four moves of one row, each of another card, then the turn goes on.
+    [Fact]
+    public void MoveCommCardMovesFourDifferentCardsAndEnds()
+    {
+        using var game = PlayableInHand("01-4-005", "01-4-005");
+        for (int i = 0; i < 4; i++) Put(4);
+        Play(game, "01-4-005");
+        var moved = new HashSet<CommunityCard>();
+        MoWAction move = null;
+        for (int i = 0; i < 4; i++)
+        {
+            Fast(() => CardHead is CommDragConsequence && CardHead.inProcess && CardHead != move, 30);
+            move = CardHead;
+            CommunityCard card = ((CommDragConsequence)move).possibleDrags.First(c => CardManager.instance.cardsOnBoard[4].Contains(c.gameObject));
+            Drag(game, card, 3);
+            Fast(() => CardManager.instance.cardsOnBoard[3].Contains(card.gameObject), 30);
+            moved.Add(card);
+        }
+        Finished("01-4-005");
+        Assert.Equal(4, moved.Count);
+        Fast(() => GameManager.instance.turn == 2, 60);
+    }
+
+    // Left to the turn timer, Move Comm Card offers its remaining moves no more and the turn goes on.
+    [Fact]
+    public void MoveCommCardEndsWhenTheTurnTimeRunsOut()
+    {
+        using var game = PlayableInHand("01-4-005", "01-4-005");
+        Play(game, "01-4-005");
+        Fast(() => CardHead is CommDragConsequence && CardHead.inProcess, 30);
+        var output = new System.IO.StringWriter();
+        System.IO.TextWriter console = Console.Out;
+        Console.SetOut(output);
+        try
+        {
+            TimerManager.instance.TimeOut(); // what the server's "timeOut" does
+            Fast(() => GameManager.instance.turn == 2, 60);
+        }
+        finally { Console.SetOut(console); }
+        Assert.True(!output.ToString().Contains("Exception"), output.ToString());
+    }
+
+    // Factional Mayhem: four draws to row 3; those that give a faction draw go on to row 1.
+    [Fact]
+    public void FactionalMayhemDrawsFourAndSendsFactionDrawsToRowOne()
+    {
+        using var game = PlayableInHand("02-1-006", "02-1-006");
+        List<CommunityCard> next = CardManager.instance.deckCards.Take(4).Select(c => c.GetComponent<CommunityCard>()).ToList();
+        Play(game, "02-1-006");
+        Finished("02-1-006");
+        Assert.All(next, c => Assert.Contains(c.gameObject, CardManager.instance.cardsOnBoard[c.properties.factionDraws > 0 ? 1 : 3]));
+        Fast(() => GameManager.instance.turn == 2, 60);
+    }
+
+    // The Recruiter's colours come from its catalogue entry: a green card, then a brown one, two rows nearer.
+    [Fact]
+    public void TheRecruiterMovesACardOfEachColourTwoRowsNearer()
+    {
+        using var game = PlayableInHand("02-2-010", "02-2-010");
+        CommunityCard green = Put(4, CardColors.green), brown = Put(3, CardColors.brown);
+        Play(game, "02-2-010");
+        Fast(() => CardHead is CommDragConsequence && CardHead.inProcess && ((CommDragConsequence)CardHead).possibleDrags.Contains(green), 30);
+        Drag(game, green, 2);
+        Fast(() => CardHead is CommDragConsequence && CardHead.inProcess && ((CommDragConsequence)CardHead).possibleDrags.Contains(brown), 30);
+        Drag(game, brown, 1);
+        Finished("02-2-010");
+        Assert.Contains(green.gameObject, CardManager.instance.cardsOnBoard[2]);
+        Assert.Contains(brown.gameObject, CardManager.instance.cardsOnBoard[1]);
+        Fast(() => GameManager.instance.turn == 2, 60);
     }
 
     [Fact]
