@@ -981,6 +981,8 @@ public class NetworkManager : MonoBehaviour
     {
         MowAlertManager.CreateAlert("ALERT", args[0].ToString() + " Starter Deck Unlocked");
         PlayerData.instance.localPlayer.unlocked_decks.Add(args[0].ToString());
+        PlayerData.instance.GetPlayerUnlockedCards();
+        PlayerData.instance.GetPlayerDecks();
     }
 
     /// <summary>

@@ -119,6 +119,8 @@ public class PlayerData : MonoBehaviour
             localPlayer.premium_currency = account.premium_currency;
             localPlayer.packages = account.packages;
             localPlayer.mmr = account.mmr;
+            localPlayer.unlocked_decks = new List<string>(account.unlocked_decks.Split(new[] { ',' }, System.StringSplitOptions.RemoveEmptyEntries));
+            UpdateDynamicsTxt();
         }
         else
         {

@@ -1,4 +1,3 @@
-using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -10,22 +9,12 @@ public class StoreController : MonoBehaviour
     public List<string> shadowcellCardsId;
     public List<string> dawnlightCardsId;
 
-    // The server took the price and gave the item: load the player's currency and packs again and show them.
+    // The server took the price and gave the item: load again what it changed (currency, packs and unlocked decks,
+    // shown as they load; a starter deck's cards and the deck itself).
     public void FinishBuy()
     {
-        StartCoroutine(FinishBuyIE());
-    }
-
-    IEnumerator FinishBuyIE()
-    {
-        PlayerData.instance.hasLoadedStats = false;
         PlayerData.instance.GetPlayerStats();
-
-        while (!PlayerData.instance.hasLoadedStats)
-        {
-            yield return null;
-        }
-
-        PlayerData.instance.UpdateDynamicsTxt();
+        PlayerData.instance.GetPlayerUnlockedCards();
+        PlayerData.instance.GetPlayerDecks();
     }
 }

@@ -166,7 +166,7 @@ static class Db
     {
         var p = new JObject { ["username"] = a.username, ["level"] = a.level, ["mmr"] = a.mmr, ["selected_avatar"] = a.selected_avatar,
             ["experience"] = a.experience, ["common_currency"] = a.common_currency, ["premium_currency"] = a.premium_currency,
-            ["packages"] = a.packages };
+            ["packages"] = a.packages, ["unlocked_decks"] = a.unlocked_decks };
         foreach (var s in a.stats) p[s.Key] = s.Value;
         p["win_ranked_razorcrop"] = a.stats["win_ranked_razorcorp"]; // the name Stats.cs spells
         return p;

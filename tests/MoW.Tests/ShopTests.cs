@@ -60,6 +60,8 @@ public class ShopTests
         game.Run("click BuyAlphaguardDeckEnergyButton");
         game.Until(() => PlayerData.instance.localPlayer.common_currency == 250);
         Assert.Contains("\"unlocked_decks\":\"alphaguard\"", TestGame.Get("users/" + name));
+        StarterDeckShownAtOnce(game, "alphaguard");
+        Assert.Equal("250", GameObject.Find("Energy").GetComponent<Text>().text);
 
         game.Run("click BuyRazorcorpDeckEnergyButton");
         game.Frames(1.5);
@@ -87,9 +89,21 @@ public class ShopTests
         try
         {
             IAPManager.instance.BuyDawnStarterDeck(GameObject.Find("DawnlightStarterDeck").GetComponent<ShopStartingDeck>());
-            game.Until(() => PlayerData.instance.localPlayer.unlocked_decks.Contains("dawnlight"));
+            StarterDeckShownAtOnce(game, "dawnlight");
         }
         finally { Store.AnswerPaid(false); }
+    }
+
+    // Without a new log-in: the starter deck in the deck list, its cards owned, the shop's offer of it gone.
+    static void StarterDeckShownAtOnce(TestGame game, string faction)
+    {
+        string title = char.ToUpper(faction[0]) + faction.Substring(1);
+        game.Until(() => PlayerData.instance.MowDecks.Any(d => d.deckName == title + " Starter"));
+        game.Until(() => PlayerData.instance.MowDecks.First(d => d.deckName == title + " Starter").factionCardsID.All(PlayerData.instance.unlockedCards.Contains));
+        Assert.Contains(faction, PlayerData.instance.localPlayer.unlocked_decks);
+        game.Run("click CloseShopButton");
+        game.Run("click OpenShopButton");
+        Assert.False(Active(title + "StarterDeck"));
     }
 
     [Fact]
@@ -101,6 +115,7 @@ public class ShopTests
         PlayerData.instance.selectDeck(0);
         NetworkManager.instance.JoinRoom(PlayerData.instance.localPlayer.cards, "casual");
         game.Until(() => GameObject.Find("AchievementName").GetComponent<Text>().text == "First Search");
+        game.Until(() => GameObject.Find("Energy").GetComponent<Text>().text == "775"); // 750 + 25, shown without a new log-in
         NetworkManager.instance.CancelMatchMaking();
         // The match's end (GameManager) on a win by one point.
         PlayerData.instance.GetComponent<AchievementManager>().UpdateAchievement("Win by 1 point", 1);
