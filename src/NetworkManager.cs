@@ -1466,6 +1466,7 @@ public class NetworkManager : MonoBehaviour
     void OnNewFriendship(Socket socket, Packet packet, params object[] args)
     {
         Debug.Log("New Friendship");
+        PlayerData.instance.friendList.Add(new Friend { username = args[0].ToString(), selected_avatar = "0" });
         if(args[1].ToString() == "true")
         {
             NotificationManager.instance.CreateMessage(args[0] + " is now online");

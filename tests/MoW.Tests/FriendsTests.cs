@@ -107,6 +107,13 @@ public class FriendsTests
         Assert.Contains("FriendState: Online", game.Screen());
         Assert.Contains("Online (1)", game.Screen());
         Assert.Contains("\"username\":\"" + other + "\"", TestGame.Get("get_all_friends/" + me));
+
+        // The friend made in the session hears of the avatar and of the match.
+        game.Run("click Avatar2");
+        game.Until(() => peer.Got("set other player avatar", me, 2));
+        game.Run("click PlayAIButton");
+        game.Run("click DeckSelectButton0");
+        game.Until(() => peer.Got("set other player status", me, "InMatch"), 20);
     }
 
     [Fact]
