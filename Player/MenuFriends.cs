@@ -110,6 +110,7 @@ public static class MenuFriends
         FriendPanel panel = root.AddComponent<FriendPanel>();
         root.AddComponent<Button>().onClick.AddListener(panel.OpenFriendOptions);
         panel.playerAvatar = Ui.Rect("FriendAvatar", root.transform).AddComponent<Image>();
+        Ui.Text("FriendAvatarName", panel.playerAvatar.transform).gameObject.AddComponent<SpriteName>().image = panel.playerAvatar;
         panel.playerName = Ui.Text("FriendName", root.transform);
         panel.playerStateTxt = Ui.Text("FriendState", root.transform);
         panel.notificationsObj = Ui.Rect("FriendNotifications", root.transform, false);
