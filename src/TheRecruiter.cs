@@ -30,20 +30,7 @@ public class TheRecruiter : FactionCard
 
       if (nextColor < colorsToMove.Length)
       {
-        List<CommunityCard> cards = new List<CommunityCard>();
-
-        for (int i = 1; i < 6; i++)
-        {
-          foreach (GameObject card in CardManager.instance.cardsOnBoard[i])
-          {
-            CommunityCard commCard = card.GetComponent<CommunityCard>();
-
-            if (commCard.properties.cardColor == colorsToMove[nextColor] && !commCard.statusManager.allyProtected && !commCard.statusManager.frozen)
-            {
-              cards.Add(commCard);
-            }
-          }
-        }
+        List<CommunityCard> cards = CardManager.instance.GetCardsFromColor(colorsToMove[nextColor], null);
 
         if (cards.Count > 0)
         {
