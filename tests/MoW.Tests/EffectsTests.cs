@@ -179,16 +179,12 @@ public class EffectsTests
         using var game = PlayableInHand("01-4-005", "01-4-005");
         Play(game, "01-4-005");
         Fast(() => CardHead is CommDragConsequence && CardHead.inProcess, 30);
-        var output = new System.IO.StringWriter();
-        System.IO.TextWriter console = Console.Out;
-        Console.SetOut(output);
-        try
+        string output = TestGame.Output(() =>
         {
             TimerManager.instance.TimeOut(); // what the server's "timeOut" does
             Fast(() => GameManager.instance.turn == 2, 60);
-        }
-        finally { Console.SetOut(console); }
-        Assert.True(!output.ToString().Contains("Exception"), output.ToString());
+        });
+        Assert.True(!output.Contains("Exception"), output);
     }
 
     // Factional Mayhem: four draws to row 3; those that give a faction draw go on to row 1.

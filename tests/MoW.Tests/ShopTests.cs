@@ -180,17 +180,13 @@ public class ShopTests
         Assert.True(GameObject.Find("MusicSource").GetComponent<AudioSource>().mute);
         Assert.True(GameObject.Find("SoundManager").GetComponent<AudioSource>().mute);
 
-        var output = new StringWriter();
-        TextWriter console = Console.Out;
-        Console.SetOut(output);
-        try
+        string output = TestGame.Output(() =>
         {
             game.Run("click OpenWebsiteButton");
             game.Until(() => Active("AlertConfirmButton"));
             game.Run("click AlertConfirmButton");
-        }
-        finally { Console.SetOut(console); }
-        Assert.Contains("OpenURL: https://www.masterofwills.com", output.ToString());
+        });
+        Assert.Contains("OpenURL: https://www.masterofwills.com", output);
 
         game.Run("type BetaEmailField tester@mow.test");
         game.Frames(0.2);

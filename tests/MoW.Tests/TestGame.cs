@@ -111,6 +111,17 @@ public sealed class TestGame : IDisposable
         }
     }
 
+    // What the action prints to the console.
+    public static string Output(Action action)
+    {
+        var output = new StringWriter();
+        TextWriter console = Console.Out;
+        Console.SetOut(output);
+        try { action(); }
+        finally { Console.SetOut(console); }
+        return output.ToString();
+    }
+
     public void Frames(double seconds)
     {
         var watch = Stopwatch.StartNew();
