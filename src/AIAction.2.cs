@@ -316,7 +316,8 @@ public class AIMultiplySmallestInRow : AIAction
             }
             else if (counter == -30)
             {
-                commToMultiply.DisplSize = DisplaySize.normal;
+                if (commToMultiply != null)
+                    commToMultiply.DisplSize = DisplaySize.normal;
                 UIManager.instance.selectingCardBackground = false;
                 if (AIPlayer.instance.bestActions.Contains(this))
                 {
@@ -518,6 +519,7 @@ public class AISwapAfterlife : AIAction
             else
             {
                 UIManager.instance.selectingCardBackground = false;
+                if (cardToKill != null)
                 foreach (Transform child in cardToKill.transform)
                 {
                     child.gameObject.SetActive(true);
