@@ -34,7 +34,7 @@ public class Absorption : FactionCard
                 CardManager.instance.cardButtonOn = false;
                 ((CommSelectAction)actions[0]).FinishSelection();
                 CommunityCard comm = ((CommunityCard)CardManager.instance.selectedCard);
-                if (oppCard1 == null)
+                if (oppCard1 == null && !skipSecondSelection)
                 {
                     oppCard1 = comm;
                     value1 = comm.properties.value;
