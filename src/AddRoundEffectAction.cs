@@ -83,7 +83,8 @@ public class AddRoundEffectAction : MoWAction
             else if (processTicks == 5)
                 RoundEffectManager.instance.AlignRoundEffects();
 
-            RemoveActionFromList();
+            if (processTicks <= 0)
+                RemoveActionFromList();
         }
     }
 }
