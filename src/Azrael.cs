@@ -4,6 +4,7 @@ using UnityEngine;
 public class Azrael : FactionCard
 {
     int actionsLeft = 4;
+    bool revived = false;
     public Azrael()
     {
     }
@@ -56,9 +57,10 @@ public class Azrael : FactionCard
             {
                 int index = UnityEngine.Random.Range(0, CardManager.instance.afterlifeCards.Count);
                 actions.Add(new CardReviveRequest(CardManager.instance.afterlifeCards[index].GetComponent<CommunityCard>(), 7));
+                revived = true;
             }
         }
-        else if (actionsLeft == 1)
+        else if (actionsLeft == 1 && revived)
         {
             actionsLeft--;
             List<CommunityCard> comList = new List<CommunityCard>();
