@@ -232,7 +232,6 @@ public class BlackMirror : LastingEffectCard
             lowestValue = -100;
         }
 
-        lowestValue = 1000;
 
         if(lowestValue > AIPlayerNew.instance.bestFactionValue)
         {
