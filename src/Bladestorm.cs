@@ -148,8 +148,6 @@ public class Bladestorm : LastingEffectCard
             lowestValue = -100;
         }
 
-        lowestValue = 1000;
-
         if(lowestValue > AIPlayer.instance.bestFactionValue)
         {
             AIPlayer.instance.bestFactionCardRow = currentRow;
