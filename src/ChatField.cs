@@ -41,6 +41,11 @@ public class ChatField : MonoBehaviour
                 {
                     pressedEnter.Invoke();
                 }
+
+                if (touchScreenKeyboard.done)
+                {
+                    touchScreenKeyboard = null;
+                }
             }
         }
         else
