@@ -862,7 +862,8 @@ public class CommunityCard : Card
                 }
             }
 
-            if ((!isAnyFaction && !isGMAction) && FactionManager.instance.pendingFactionCards[0].actions[0].GetType() == typeof(CommSelectAction)
+            if ((!isAnyFaction && !isGMAction) && FactionManager.instance.pendingFactionCards[0].actions.Count > 0
+                && FactionManager.instance.pendingFactionCards[0].actions[0].GetType() == typeof(CommSelectAction)
                 && FactionManager.instance.pendingFactionCards[0].actions[0].inProcess)
             {
                 if (FactionManager.instance.possiblePicks.Contains(this))
