@@ -228,7 +228,7 @@ public class DataBaseManager : MonoBehaviour {
 
 
                     PlayerPrefs.SetString("Username", account.username);
-                    PlayerPrefs.SetString("Password", account.password);
+                    PlayerPrefs.DeleteKey("Password");
                     PlayerPrefs.Save();
                 }
                 else

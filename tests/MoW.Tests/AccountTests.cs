@@ -127,7 +127,7 @@ public class AccountTests
         using var game = new TestGame();
         string name = TestGame.NewAccount();
         game.LogIn(name);
-        Assert.True(PlayerPrefs.HasKey("Password"));
+        Assert.False(PlayerPrefs.HasKey("Password"));
         game.Run("click LogOutButton");
         game.Until(() => game.Scene == "Login");
         Assert.False(PlayerPrefs.HasKey("Password"));
