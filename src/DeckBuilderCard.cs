@@ -266,6 +266,8 @@ public class DeckBuilderCard : MonoBehaviour, IDragHandler, IPointerDownHandler,
             dragging = false;
             draggingRight = false;
             hasDragged = false;
+            countingHighlight = false;
+            counter = 0;
         }
     }
 
