@@ -347,10 +347,21 @@ public class DeckCollection : MonoBehaviour {
 
     IEnumerator ExtractCard(string _cardID) {
         Debug.Log("EXTRACT CARD: " + _cardID);
+        CollectionsCard card = ActualCollectionsCard;
         UnityWebRequest www = UnityWebRequest.Post(NetworkManager.instance.databaseURL + "extract/" + PlayerData.instance.localPlayer.playerName + "/" + _cardID, _cardID);
         yield return www.SendWebRequest();
         if (www.isNetworkError || www.isHttpError) {
             Debug.Log(www.error);
+            if (card != null) {
+                card.unlocked = true;
+                card.GetComponent<Image>().material = normalMaterial;
+                card.GetComponent<Image>().color = new Color(1, 1, 1, 1);
+                if (card == ActualCollectionsCard) {
+                    highlightColor = new Color(1, 1, 1, 1);
+                }
+                UpdateAvailableCards();
+            }
+            NotificationManager.instance.CreateMessage("Unable to extract card");
         } else {
             PlayerData.instance.unlockedCards.Remove(_cardID);
 
@@ -367,10 +378,21 @@ public class DeckCollection : MonoBehaviour {
 
     IEnumerator CreateCard(string _cardID) {
         Debug.Log("CREATE CARD: " + _cardID);
+        CollectionsCard card = ActualCollectionsCard;
         UnityWebRequest www = UnityWebRequest.Post(NetworkManager.instance.databaseURL + "create/" + PlayerData.instance.localPlayer.playerName + "/" + _cardID, _cardID);
         yield return www.SendWebRequest();
         if (www.isNetworkError || www.isHttpError) {
             Debug.Log(www.error);
+            if (card != null) {
+                card.unlocked = false;
+                card.GetComponent<Image>().material = grayMaterial;
+                card.GetComponent<Image>().color = new Color(0.5f, 0.5f, 0.5f, 1);
+                if (card == ActualCollectionsCard) {
+                    highlightColor = new Color(0.5f, 0.5f, 0.5f, 1);
+                }
+                UpdateAvailableCards();
+            }
+            NotificationManager.instance.CreateMessage("Unable to create card");
         } else {
             PlayerData.instance.unlockedCards.Add(_cardID);
             PlayerData.instance.localPlayer.premium_currency -= priceToCreateOrDestroy;
