@@ -63,7 +63,7 @@ public class DoubleAgent : FactionCard
                     break;
                 }
             }
-
+            if (colorToKill == CardColors.none) FinishAllCardActions();
         }
         else
         {
