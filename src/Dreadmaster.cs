@@ -16,6 +16,7 @@ public class Dreadmaster : FactionCard
 
             inProcess = true;
             drawnCards = new List<CommunityCard>();
+            if (drawsLeft > CardManager.instance.deckCards.Count) drawsLeft = CardManager.instance.deckCards.Count;
             for (int i = 0; i < drawsLeft; i++)
             {
                 drawnCards.Add(CardManager.instance.deckCards[i].GetComponent<CommunityCard>());
