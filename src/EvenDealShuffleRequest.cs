@@ -25,7 +25,7 @@ public class EvenDealShuffleRequest : MoWAction
             {
                 string cardString = shuffleList[j];
                 shuffleList.Remove(cardString);
-                int toInsert = UnityEngine.Random.Range(j, shuffleList.Count);
+                int toInsert = UnityEngine.Random.Range(j, shuffleList.Count + 1);
                 shuffleList.Insert(toInsert, cardString);
             }
         }
