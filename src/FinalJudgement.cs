@@ -42,6 +42,10 @@ public class FinalJudgement : FactionCard
                 colorRevived = card.properties.cardColor;
                 actions.Add(new CardReviveRequest(card, 2));
             }
+            else
+            {
+                actionsLeft = 0;
+            }
         }
         else if (actionsLeft > 0)
         {
