@@ -19,7 +19,7 @@ public class FixNavigation : MonoBehaviour {
         {
             for (int i = 0; i < navObjects.Length; i++)
             {
-                if(navObjects[i].objectName == system.currentSelectedGameObject.name)
+                if(system.currentSelectedGameObject != null && navObjects[i].objectName == system.currentSelectedGameObject.name)
                 {
                     system.SetSelectedGameObject(navObjects[i].nextObject, new BaseEventData(system));
                     break;
