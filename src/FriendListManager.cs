@@ -535,7 +535,7 @@ public class FriendListManager : MonoBehaviour
 
         Debug.Log("Recibi mensaje de: " + _sender);
 
-        if (selectedFriendPanel != null && selectedFriendPanel.playerName.text == _sender && status != 0 && showingFriendPanel == true && currentOpenFriendPanel != null)
+        if (chatFriendsDropDownText.text == _sender && status != 0 && showingFriendPanel == true && currentOpenFriendPanel != null)
         {
             ChatMessage tempMessage = new ChatMessage();
             tempMessage.sender = _sender;
@@ -598,7 +598,8 @@ public class FriendListManager : MonoBehaviour
     public void SendChatMessageOptionButton()
     {
         CloseFriendoptions();
-        ShowAndHideChat();
+        if (!showingFriendPanel)
+            ShowAndHideChat();
 
         int index = 0;
 
