@@ -50,6 +50,7 @@ public class GenericAnimator : MonoBehaviour
 
     int currentFrame;
     int tickCounter;
+    bool endEventFired;
 
 
     void Start()
@@ -85,6 +86,7 @@ public class GenericAnimator : MonoBehaviour
     {
         tickCounter = 0;
         currentFrame = 0;
+        endEventFired = false;
         animationsList[stateIndex].ticksPerFrame = 1f / (Time.fixedDeltaTime * animationsList[stateIndex].speed);
     }
 
@@ -95,6 +97,7 @@ public class GenericAnimator : MonoBehaviour
         {
             tickCounter = 0;
             currentFrame = 0;
+            endEventFired = false;
             animationsList[stateIndex].ticksPerFrame = 1f / (Time.fixedDeltaTime * animationsList[stateIndex].speed);
         }
 
@@ -131,14 +134,14 @@ public class GenericAnimator : MonoBehaviour
             }
             else
             {
+                if (animationsList[stateIndex].loop || !endEventFired)
+                {
+                    endEventFired = true;
+                    animationsList[stateIndex].endAnimationEvent.Invoke();
+                }
+
                 if (animationsList[stateIndex].loop)
                     currentFrame = 0;
-            }
-
-            if (currentFrame == animationsList[stateIndex].spritesAnim.Length - 1)
-            {
-                animationsList[stateIndex].endAnimationEvent.Invoke();
-
             }
         }
 
