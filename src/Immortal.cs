@@ -184,9 +184,6 @@ public class Immortal : LastingEffectCard
             bestValue = -100;
         }
 
-        // Debug testing
-        bestValue = 1000;
-
         if (bestValue > AIPlayer.instance.bestFactionValue)
         {
             AIPlayer.instance.bestFactionCardRow = currentRow;
