@@ -485,6 +485,7 @@ public class OpponentAIPlayedFactionCard : MoWAction
     GameObject epicScreen;
     public OpponentAIPlayedFactionCard(FactionCard _card)
     {
+        factionCardID = _card.cardID;
         inProcess = false;
         processTicks = 250;
         if (FactionManager.instance.pendingFactionCards.Count == 0)
