@@ -167,7 +167,7 @@ public class InsideJob : FactionCard
                 {
                     int randomIndex = Random.Range(0, CardManager.instance.cardsOnBoard[2].Count);
                     mostValueCard2 = CardManager.instance.cardsOnBoard[2][randomIndex].GetComponent<CommunityCard>();
-                    actions.Add(new AINewCommMove(mostValueCard2, mostValueCard.properties.value, 2));
+                    actions.Add(new AINewCommMove(mostValueCard2, mostValueCard2.properties.value, 2));
                 }
             }
 
