@@ -18,6 +18,7 @@ public class KillingSpree_OLD : FactionCard
 
     public override void CustomUpdate()
     {
+        bool updatedThisFrame = false;
         if (cardsToDraw > 0 && actions.Count == 0)
         {
             if (!inProcess)
@@ -51,6 +52,7 @@ public class KillingSpree_OLD : FactionCard
                     if (actions.Count > 0)
                     {
                         actions[0].CustomUpdate();
+                        updatedThisFrame = true;
                     }
 
                 }
@@ -99,7 +101,7 @@ public class KillingSpree_OLD : FactionCard
 
         }
 
-        if (actions.Count > 0)
+        if (actions.Count > 0 && !updatedThisFrame)
         {
             actions[0].CustomUpdate();
         }
