@@ -41,7 +41,7 @@ public class LowHangingFruit : FactionCard
                     }
                 }
 
-                actions.Add(new CardKillRequest(cardToRemove));
+                if (!string.IsNullOrEmpty(cardToRemove)) actions.Add(new CardKillRequest(cardToRemove));
             }
         }
         else if (actionsLeft == 1)
