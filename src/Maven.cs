@@ -70,9 +70,12 @@ public class Maven : RoundEffectCard
                     if (possibleCards.Count > 0)
                     {
                         actions.Add(new CommSelectAction(possibleCards, "SELECT", false));
+                        selectionsLeft--;
                     }
-
-                    selectionsLeft--;
+                    else
+                    {
+                        FinishAllCardActions();
+                    }
                 }
                 else if (modificationsLeft > 0)
                 {
