@@ -147,8 +147,6 @@ public class MouseTrap : LastingEffectCard
             bestValue = -100;
         }
 
-        bestValue = 1000;
-
 
         if (bestValue > AIPlayer.instance.bestFactionValue)
         {   
