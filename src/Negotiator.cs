@@ -135,8 +135,6 @@ public class Negotiator : LastingEffectCard
             bestValue = -100;
         }
 
-        bestValue = 1000;
-
 
         if (bestValue > AIPlayer.instance.bestFactionValue)
         {   
