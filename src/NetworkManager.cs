@@ -827,7 +827,7 @@ public class NetworkManager : MonoBehaviour
             GameObject canvas = GameObject.Find("Matchmaking UI");
             canvas.transform.GetChild(0).GetChild(2).GetComponent<MatchmakingUI>().timerTicks = 0;
             canvas.transform.GetChild(0).GetChild(2).GetComponent<MatchmakingUI>().lookingForRoom = true;
-            isInMatchmaking = true;
+            isInMatchmaking = false;
             canvas.transform.GetChild(0).gameObject.SetActive(false);
 
             FindObjectOfType<UIManagerMainMenu>().DisableMatchMakingBloquers();
@@ -1187,7 +1187,7 @@ public class NetworkManager : MonoBehaviour
         GameObject canvas = GameObject.Find("Matchmaking UI");
         canvas.transform.GetChild(0).GetChild(2).GetComponent<MatchmakingUI>().timerTicks = 0;
         canvas.transform.GetChild(0).GetChild(2).GetComponent<MatchmakingUI>().lookingForRoom = true;
-        isInMatchmaking = true;
+        isInMatchmaking = false;
         canvas.transform.GetChild(0).gameObject.SetActive(false);
 
         FindObjectOfType<UIManagerMainMenu>().DisableMatchMakingBloquers();

@@ -170,6 +170,7 @@ public class CollectionTests
             Assert.Null(GameObject.Find("DeckSelectorWindow"));
             game.Run("click CancelMatchMakingButton");
             game.Until(() => GameObject.Find("MatchmakingPanel") == null);
+            Assert.False(NetworkManager.instance.isInMatchmaking);
         }
     }
 }
