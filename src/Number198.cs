@@ -7,7 +7,7 @@ public class Number198 : FactionCard
 {
     private int stuffLeft = 5;
     private string prevCardRevivedID= string.Empty;
-    private List<CommunityCard> cardsRevived;
+    private List<CommunityCard> cardsRevived = new List<CommunityCard>();
     public override void CustomUpdate()
     {
         if(!inProcess)
