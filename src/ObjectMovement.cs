@@ -183,7 +183,7 @@ public class ObjectMovement : MonoBehaviour
         {
             if (positionType == PositionType.localPosition)
             {
-                if (myTransform.localPosition != objectPositions[actualPosition].finalPos)
+                if ((Vector2)myTransform.localPosition != (Vector2)objectPositions[actualPosition].finalPos)
                 {
                     if (!objectPositions[actualPosition].warpToThisPosition)
                     {
@@ -242,7 +242,7 @@ public class ObjectMovement : MonoBehaviour
                 myRectTransform = GetComponent<RectTransform>();
             }
 
-            if (myRectTransform.anchoredPosition3D != objectPositions[actualPosition].finalPos)
+            if ((Vector2)myRectTransform.anchoredPosition3D != (Vector2)objectPositions[actualPosition].finalPos)
             {
                 if (!objectPositions[actualPosition].warpToThisPosition)
                 {
