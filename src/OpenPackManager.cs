@@ -127,6 +127,7 @@ public class OpenPackManager : MonoBehaviour
                     allCards[i] = packCard;
                 }
             }
+            allCards = Array.FindAll(allCards, card => card != null);
 
             while (openingAnimation) // Wait until the flip card animation is over
             {
@@ -177,6 +178,7 @@ public class OpenPackManager : MonoBehaviour
         for (int i = 0; i < cards.Length; i++)
         {
             FactionCard remoteCard = PlayerData.instance.GetFactionCardFromID(cards[i]);
+            if (remoteCard == null) continue;
             // Create a card from with the same ID in the packet card position
             if (remoteCard.rarity == Rarities.action) actions++;
             else if (remoteCard.rarity == Rarities.epic) epics++;
@@ -187,6 +189,7 @@ public class OpenPackManager : MonoBehaviour
             packCard.UpdateCardArt(remoteCard);
             allCards[i] = packCard;
         }
+        allCards = Array.FindAll(allCards, card => card != null);
 
         while (openingAnimation) // Wait until the flip card animation is over
         {
