@@ -127,7 +127,6 @@ public class Particulizer : LastingEffectCard
         {
             toBeat = -100;
         }
-        toBeat = 1000;
         if (toBeat > AIPlayer.instance.bestFactionValue)
         {
             AIPlayer.instance.bestFactionCardRow = currentRow;
