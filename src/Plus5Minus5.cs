@@ -218,7 +218,7 @@ public class Plus5Minus5 : LastingEffectCard
         string enemyPlayerName = PlayerData.instance.oponentPlayer.playerName;
         if (trigger == Trigger.removeRowEffect)
         {
-            GameManager.instance.pendingActions.Insert(0, new RemoveLECAction(FactionManager.instance.rowEffects[currentRow].cardID, FactionManager.instance.rowEffects[currentRow].ownerName));
+            GameManager.instance.pendingActions.Insert(0, new RemoveLECAction(FactionManager.instance.rowEffectsCards[currentRow].cardID, FactionManager.instance.rowEffectsCards[currentRow].ownerName));
         }
         else
         {
