@@ -68,6 +68,10 @@ public class PopulationSurge : FactionCard
                 int[] allowedStuff = new int[1] { 1 };
                 actions.Add(new CommDragConsequence(realCards, allowedStuff, false));
             }
+            else
+            {
+                FinishAllCardActions();
+            }
         }
         else
         {
