@@ -101,9 +101,9 @@ public class Presha : FactionCard
                     actions.Add(new SwapCommCardsRequest(cardSelected1, cardSelected2));
                     alreadySwappedCards.Add(cardSelected1);
                     alreadySwappedCards.Add(cardSelected2);
-                    cardSelected1 = null;
-                    cardSelected2 = null;
                 }
+                cardSelected1 = null;
+                cardSelected2 = null;
             }
             // ! Selecciona 3 a la izquierda
             else if (stuffLeftSwap2 >= 3)
@@ -158,9 +158,9 @@ public class Presha : FactionCard
                     actions.Add(new SwapCommCardsRequest(cardSelected1, cardSelected2));
                     alreadySwappedCards.Add(cardSelected1);
                     alreadySwappedCards.Add(cardSelected2);
-                    cardSelected1 = null;
-                    cardSelected2 = null;
                 }
+                cardSelected1 = null;
+                cardSelected2 = null;
             }
             // ! Selecciona 3 a la izquierda
             else if (stuffLeftSwap3 >= 3)
@@ -225,7 +225,7 @@ public class Presha : FactionCard
                     alreadySwappedCards.Add(cardSelected2);
                 }
             }
-            else if (dragsLeft > 0)
+            else if (dragsLeft > 0 && cardSelected2 != null)
             {
                 dragsLeft--;
                 List<CommunityCard> listToPass = new List<CommunityCard>();
