@@ -141,7 +141,7 @@ public class Pseudocide_WRONG : FactionCard
                         onlyOneSwap = true;
                     }
                 }
-                else if (movementsLeft == 0 && swapsLeft == 2)
+                else if (movementsLeft == 0 && swapsLeft == 2 && possibleSwaps.Count > 0)
                 {
                     swapsLeft--;
                     possibleMoves.Clear();
@@ -168,7 +168,7 @@ public class Pseudocide_WRONG : FactionCard
                     int[] swpos = { position1 };
                     actions.Add(new CommDragConsequence(possibleMoves, swpos));
                 }
-                else if (movementsLeft == 0 && swapsLeft == 1 && !onlyOneSwap)
+                else if (movementsLeft == 0 && swapsLeft == 1 && !onlyOneSwap && possibleSwaps.Count > 0)
                 {
                     swapsLeft--;
                     possibleMoves.Clear();
