@@ -14,7 +14,10 @@ public class RebexaRose : RoundEffectCard
             GameManager.instance.pendingActions.Remove(GameManager.instance.pendingActions[0]);
             int num = UnityEngine.Random.Range(0, CardManager.instance.cardsOnBoard[3].Count);
             List<CommunityCard> cc = new List<CommunityCard>();
-            cc.Add(CardManager.instance.cardsOnBoard[3][num].GetComponent<CommunityCard>());
+            if (CardManager.instance.cardsOnBoard[3].Count > 0)
+            {
+                cc.Add(CardManager.instance.cardsOnBoard[3][num].GetComponent<CommunityCard>());
+            }
             int[] endpos = {1, 5};
             actions.Add(new CommDragConsequence(cc, endpos));
             movesLeft -= 1;
@@ -27,7 +30,10 @@ public class RebexaRose : RoundEffectCard
         {
             int num = UnityEngine.Random.Range(0, CardManager.instance.cardsOnBoard[3].Count);
             List<CommunityCard> cc = new List<CommunityCard>();
-            cc.Add(CardManager.instance.cardsOnBoard[3][num].GetComponent<CommunityCard>());
+            if (CardManager.instance.cardsOnBoard[3].Count > 0)
+            {
+                cc.Add(CardManager.instance.cardsOnBoard[3][num].GetComponent<CommunityCard>());
+            }
             int[] endpos = {1, 5};
             actions.Add(new CommDragConsequence(cc, endpos));
             movesLeft -= 1;
