@@ -121,7 +121,14 @@ public class RightHandMan : FactionCard
                             containsMax.Add(tmp);
                         }
                     }
-                    actions.Add(new CommSelectAction(containsMax, "SWAP"));
+                    if (containsMax.Count > 0)
+                    {
+                        actions.Add(new CommSelectAction(containsMax, "SWAP"));
+                    }
+                    else
+                    {
+                        stuffLeft = 2;
+                    }
                 }
                 else
                 {
