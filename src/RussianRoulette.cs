@@ -93,8 +93,11 @@ public class RussianRoulette : FactionCard
         }
         else if (stuffLeft == 3)
         {
-            CommunityCard card = shuffledCards[0];
-            actions.Add(new CardKillRequest(card.cardID));
+            if (shuffledCards != null && shuffledCards.Count > 0)
+            {
+                CommunityCard card = shuffledCards[0];
+                actions.Add(new CardKillRequest(card.cardID));
+            }
             stuffLeft--;
         }
         else if (stuffLeft == 2)
