@@ -135,8 +135,6 @@ public class Scrambler : LastingEffectCard
             tmpValue = -100;
         }
 
-        tmpValue = 1000;
-
         if (tmpValue > AIPlayer.instance.bestFactionValue)
         {
             AIPlayer.instance.bestFactionCardRow = currentRow;
