@@ -68,7 +68,7 @@ public class SilentWave : FactionCard
             {
                 CommunityCard comCard = possibleKills[0];
                 possibleKills.Remove(comCard);
-                if (comCard.properties.value == minimumValues[0] || comCard.properties.value == minimumValues[1])
+                if (comCard.properties.value < 20 && (comCard.properties.value == minimumValues[0] || comCard.properties.value == minimumValues[1]))
                 {
                     actions.Add(new CardKillRequest(comCard.cardID));
                 }
