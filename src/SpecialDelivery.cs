@@ -116,7 +116,6 @@ public class SpecialDelivery : LastingEffectCard
 
         if (!canRevive) { value = -100; }
 
-        value = 1000;
         if (value > AIPlayer.instance.bestFactionValue)
         {
             AIPlayer.instance.bestFactionCardRow = currentRow;
