@@ -74,6 +74,7 @@ public class TheProvocateur : FactionCard
           if (possibleRevives.Count > 0)
           {
             actions.Add(new CardReviveRequest(possibleRevives[0], 1));
+            revivedCard = null;
           }
           else
           {
