@@ -149,6 +149,7 @@ public class TheRecruiter : FactionCard
     int score = 0;
     for (int i = 0; i < colorsToMove.Length; i++)
     {
+      valueToAdd = 0;
       CardColors currentColor = colorsToMove[i];
 
       CommunityCard card = CardManager.instance.GetMostValueCardFromColorInRangeMove(1, 3, currentColor);
