@@ -120,7 +120,7 @@ public class TheScarecrow : RoundEffectCard
               cardsToDrag.Add(shuffledCards[i]);
             }
           }
-          else
+          else if (shuffledCards.Count > 0)
           {
             cardsToDrag.Add(shuffledCards[0]);
           }
