@@ -88,11 +88,6 @@ public class TurnOrderPicker : MoWGenericMenu
                 isOpen = true;
                 animationTimer = 2;
                 currentFrame = currentAnimation.frames.Length;
-
-                if (Input.GetKeyDown(KeyCode.A))
-                {
-                    state = MenuStates.closing;
-                }
                 break;
 
             case MenuStates.closing:
@@ -227,6 +222,11 @@ public class TurnOrderPicker : MoWGenericMenu
     {
         if (state == MenuStates.open)
         {
+            if (Input.GetKeyDown(KeyCode.A))
+            {
+                PickSelf();
+            }
+
             if (PlayerData.instance.oponentPlayer.isAI == true)
             {
                 timerBar.localScale = new Vector3(0, timerBar.localScale.y, timerBar.localScale.z);

@@ -117,6 +117,19 @@ public class MatchTests
     }
 
     [Fact]
+    public void TheLeaderPicksTheTurnOrderWithTheKeyA()
+    {
+        using var game = StartMatch();
+        Fast(() => GameManager.instance.phase >= 1 && CardManager.instance.deckCards.Count > 10, 30);
+        Assert.Null(CardManager.instance.commForLeader1);
+        CardManager.instance.deckCards.Sort((a, b) => b.GetComponent<CommunityCard>().properties.value - a.GetComponent<CommunityCard>().properties.value);
+        Fast(() => TurnOrderPicker.instance != null && TurnOrderPicker.instance.isOpen, 60);
+        game.Run("key A");
+        Fast(() => GameManager.instance.round > 0, 30);
+        Assert.Equal(1, GameManager.instance.turn);
+    }
+
+    [Fact]
     public void ScoresAreTheOwnRowsAgainstTheOpponentRows()
     {
         using var game = StartMatch();
