@@ -122,7 +122,7 @@ public class TutorialWindow : MonoBehaviour
 
             PlayerData.instance.localPlayer.first_deck = new string[20];
 
-            for (int i = 0; i < PlayerData.instance.localPlayer.first_deck.Length; i++)
+            for (int i = 0; i < PlayerData.instance.localPlayer.first_deck.Length && i < alphaguardCardsId.Count; i++)
             {
                 PlayerData.instance.localPlayer.first_deck[i] = alphaguardCardsId[i];
             }
@@ -133,7 +133,7 @@ public class TutorialWindow : MonoBehaviour
 
             PlayerData.instance.localPlayer.first_deck = new string[20];
 
-            for (int i = 0; i < PlayerData.instance.localPlayer.first_deck.Length; i++)
+            for (int i = 0; i < PlayerData.instance.localPlayer.first_deck.Length && i < razorcorpCardsId.Count; i++)
             {
                 PlayerData.instance.localPlayer.first_deck[i] = razorcorpCardsId[i];
             }
@@ -144,7 +144,7 @@ public class TutorialWindow : MonoBehaviour
 
             PlayerData.instance.localPlayer.first_deck = new string[20];
 
-            for (int i = 0; i < PlayerData.instance.localPlayer.first_deck.Length; i++)
+            for (int i = 0; i < PlayerData.instance.localPlayer.first_deck.Length && i < shadowcellCardsId.Count; i++)
             {
                 PlayerData.instance.localPlayer.first_deck[i] = shadowcellCardsId[i];
             }
@@ -155,7 +155,7 @@ public class TutorialWindow : MonoBehaviour
 
             PlayerData.instance.localPlayer.first_deck = new string[20];
 
-            for (int i = 0; i < PlayerData.instance.localPlayer.first_deck.Length; i++)
+            for (int i = 0; i < PlayerData.instance.localPlayer.first_deck.Length && i < dawnlightCardsId.Count; i++)
             {
                 PlayerData.instance.localPlayer.first_deck[i] = dawnlightCardsId[i];
             }
