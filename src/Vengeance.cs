@@ -22,12 +22,13 @@ public class Vengeance : FactionCard
             inProcess = true;
             drawnCards = new List<CommunityCard>();
             drawnColors = new List<CardColors>();
-            for(int i = 0; i < 3; i++)
+            for(int i = 0; i < 3 && i < CardManager.instance.deckCards.Count; i++)
             {
                 CommunityCard card = CardManager.instance.deckCards[i].GetComponent<CommunityCard>();
                 drawnCards.Add(card);
                 drawnColors.Add(card.properties.cardColor);
             }
+            stuffLeft = 2 + drawnCards.Count;
         }
         else if(actions.Count > 0)
         {
