@@ -19,7 +19,7 @@ public class CardShuffleRequest : MoWAction
             {
                 string cardString = shuffleList[j];
                 shuffleList.Remove(cardString);
-                int toInsert = UnityEngine.Random.Range(j, shuffleList.Count);
+                int toInsert = UnityEngine.Random.Range(j, shuffleList.Count + 1);
                 shuffleList.Insert(toInsert, cardString);
             }
         }
