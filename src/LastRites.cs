@@ -35,7 +35,7 @@ public class LastRites : FactionCard
             actionsLeft--;
             actions.Add(new CommReviveSelect("REVIVE"));
         }
-        else if (actionsLeft == 1)
+        else if (actionsLeft == 1 && CardManager.instance.plateauCards.Count > 0)
         {
             actionsLeft--;
 
