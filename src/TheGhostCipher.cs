@@ -99,7 +99,8 @@ public class TheGhostCipher : FactionCard
           }
 
           //Make the select action
-          actions.Add(new CommSelectAction(secondColumnCards, "SWAP VALUE", false));
+          if (secondColumnCards.Count > 0) actions.Add(new CommSelectAction(secondColumnCards, "SWAP VALUE", false));
+          else FinishAllCardActions();
         }
         //Then, select one from the fourth
         else if (stuffLeft == 5)
@@ -120,7 +121,8 @@ public class TheGhostCipher : FactionCard
           }
 
           //Make the select action
-          actions.Add(new CommSelectAction(fourthColumnCards, "SWAP VALUE", false));
+          if (fourthColumnCards.Count > 0) actions.Add(new CommSelectAction(fourthColumnCards, "SWAP VALUE", false));
+          else FinishAllCardActions();
         }
         //Then change the second value to the first
         else if (stuffLeft == 4)
