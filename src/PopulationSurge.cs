@@ -5,6 +5,7 @@ public class PopulationSurge : FactionCard
 {
     private int stuffLeft = 3;
     private List<CommunityCard> top3;
+    private int plateauBeforeDrag = -1;
 
     public override void CustomUpdate()
     {
@@ -28,8 +29,9 @@ public class PopulationSurge : FactionCard
             stuffLeft--;
             actions.Add(new CommDrawRequestAction(true, true, "null"));
         }
-        else if(CardManager.instance.plateauCards.Count > 0)
+        else if(CardManager.instance.plateauCards.Count > 0 && CardManager.instance.plateauCards.Count != plateauBeforeDrag)
         {
+            plateauBeforeDrag = CardManager.instance.plateauCards.Count;
             int recruits = 0;
             int allies = 0;
             foreach(CommunityCard card in top3)
