@@ -14,7 +14,7 @@ public class EchoStrike : FactionCard
             inProcess = true;
             FactionManager.instance.canPlayFaction = true;
             List<CommunityCard> drawnCards = new List<CommunityCard>();
-            for (int i = 0; i < 3; i++)
+            for (int i = 0; i < 3 && i < CardManager.instance.deckCards.Count; i++)
             {
                 CommunityCard card = CardManager.instance.deckCards[i].GetComponent<CommunityCard>();
                 drawnCards.Add(card);

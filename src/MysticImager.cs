@@ -16,6 +16,7 @@ public class MysticImager : FactionCard
             possibleMoves = new List<CommunityCard>();
             List<CardColors> cardColors = new List<CardColors>();
 
+            if (drawsLeft > CardManager.instance.deckCards.Count) drawsLeft = CardManager.instance.deckCards.Count;
             for (int i = 0; i < drawsLeft; i++)
             {
                 CardColors color = CardManager.instance.deckCards[i].GetComponent<CommunityCard>().properties.cardColor;
