@@ -108,6 +108,18 @@ public class EffectsTests
         Fast(() => !FactionManager.instance.pendingFactionCards.Any(c => c.cardID == id), 60);
     }
 
+    // Protects every card of the rows, as a card's protection does.
+    static void Protect(params int[] rows)
+    {
+        foreach (int row in rows)
+            foreach (GameObject go in CardManager.instance.cardsOnBoard[row])
+            {
+                CommunityCard card = go.GetComponent<CommunityCard>();
+                card.statusManager.statusList.Add(new ProtectedStatus(FactionManager.instance.P1Hand[0]));
+                card.statusManager.UpdateStatus();
+            }
+    }
+
     [Fact]
     public void KillCardTakesThePickedCardToTheAfterlife()
     {
@@ -187,6 +199,28 @@ public class EffectsTests
         Assert.True(!output.Contains("Exception"), output);
     }
 
+    // Left to the turn timer before its move, Double Agent kills nothing and the turn goes on.
+    [Fact]
+    public void DoubleAgentEndsWhenTheTurnTimeRunsOutBeforeItsMove()
+    {
+        using var game = PlayableInHand("03-1-003", "03-1-003");
+        Play(game, "03-1-003");
+        Fast(() => CardHead is CommDragConsequence && CardHead.inProcess, 30);
+        TimerManager.instance.TimeOut();
+        Fast(() => GameManager.instance.turn == 2, 60);
+    }
+
+    // Left to the turn timer before its move, Population Surge moves none of its draws and the turn goes on.
+    [Fact]
+    public void PopulationSurgeEndsWhenTheTurnTimeRunsOutBeforeItsMove()
+    {
+        using var game = PlayableInHand("01-4-008", "01-4-008");
+        Play(game, "01-4-008");
+        Fast(() => CardHead is CommDragConsequence && CardHead.inProcess, 30);
+        TimerManager.instance.TimeOut();
+        Fast(() => GameManager.instance.turn == 2, 60);
+    }
+
     // Factional Mayhem: four draws to row 3; those that give a faction draw go on to row 1.
     [Fact]
     public void FactionalMayhemDrawsFourAndSendsFactionDrawsToRowOne()
@@ -229,6 +263,21 @@ public class EffectsTests
         Assert.Contains(dead.gameObject, CardManager.instance.plateauCards);
         Drag(game, dead, 1);
         Fast(() => CardManager.instance.cardsOnBoard[1].Contains(dead.gameObject), 30);
+    }
+
+    // The Provocateur revives the picked card, then one other card of its colour or value.
+    [Fact]
+    public void TheProvocateurRevivesThePickedCardAndOneMoreOfItsColour()
+    {
+        using var game = PlayableInHand("03-2-006", "03-2-006");
+        for (int i = 0; i < 3; i++) CardManager.instance.KillCard(Put(1).gameObject);
+        foreach (GameObject c in CardManager.instance.afterlifeCards) c.GetComponent<CommunityCard>().properties.startingCardColor = c.GetComponent<CommunityCard>().properties.cardColor = CardColors.blue;
+        int dead = CardManager.instance.afterlifeCards.Count;
+        Play(game, "03-2-006");
+        Fast(() => GameObject.Find("AfterlifeCardButton0") != null, 30);
+        game.Run("click AfterlifeCardButton0");
+        Finished("03-2-006");
+        Assert.Equal(dead - 2, CardManager.instance.afterlifeCards.Count);
     }
 
     [Fact]
@@ -293,6 +342,22 @@ public class EffectsTests
     }
 
     [Fact]
+    public void ShuffleOfARowAllProtectedKillsNothingAndDrawsTwoThere()
+    {
+        using var game = PlayableInHand("02-1-014", "02-1-014");
+        Put(1);
+        Protect(1);
+        Play(game, "02-1-014");
+        Fast(() => GameObject.Find("RowButton1") != null, 30);
+        int before = CardManager.instance.cardsOnBoard[1].Count;
+        int dead = CardManager.instance.afterlifeCards.Count;
+        game.Run("click RowButton1");
+        Finished("02-1-014");
+        Assert.Equal(dead, CardManager.instance.afterlifeCards.Count);
+        Assert.Equal(before + 2, CardManager.instance.cardsOnBoard[1].Count);
+    }
+
+    [Fact]
     public void LastingEffectCardDroppedOnARowStaysThere()
     {
         using var game = PlayableInHand("03-2-008", "03-2-008");
@@ -345,6 +410,45 @@ public class EffectsTests
     }
 
     [Fact]
+    public void LowHangingFruitKillsNoneOfTheProtectedCardsOfRowFiveAndEnds()
+    {
+        using var game = PlayableInHand("01-1-012", "01-1-012");
+        CommunityCard card = Put(5);
+        Protect(5);
+        Play(game, "01-1-012");
+        Finished("01-1-012");
+        Assert.Contains(card.gameObject, CardManager.instance.cardsOnBoard[5]);
+    }
+
+    // Right Hand Man finds no second-highest value among cards that all share one, so it goes on to row 3.
+    [Fact]
+    public void RightHandManSwapsNothingWhenRowsFourAndFiveHoldOneValueAndEnds()
+    {
+        using var game = PlayableInHand("01-2-009", "01-2-009");
+        Put(1); Put(2); Put(4); Put(5);
+        foreach (GameObject c in CardManager.instance.cardsOnBoard[4].Concat(CardManager.instance.cardsOnBoard[5]))
+            c.GetComponent<CommunityCard>().properties.startingValue = c.GetComponent<CommunityCard>().properties.value = 5;
+        Play(game, "01-2-009");
+        Fast(() => CardHead is CommDragConsequence && CardHead.inProcess, 30);
+        Drag(game, ((CommDragConsequence)CardHead).possibleDrags[0], 2);
+        Finished("01-2-009");
+    }
+
+    [Fact]
+    public void SilentWaveSparesTheCardsWorthTwenty()
+    {
+        using var game = PlayableInHand("01-1-005", "01-1-005");
+        CommunityCard low = Put(4);
+        List<CommunityCard> twenties = new[] { Put(4), Put(5) }.ToList();
+        low.properties.startingValue = low.properties.value = 3;
+        foreach (CommunityCard c in twenties) c.properties.startingValue = c.properties.value = 20;
+        Play(game, "01-1-005");
+        Finished("01-1-005");
+        Assert.Contains(low.gameObject, CardManager.instance.afterlifeCards);
+        Assert.All(twenties, c => Assert.DoesNotContain(c.gameObject, CardManager.instance.afterlifeCards));
+    }
+
+    [Fact]
     public void ACardItsConditionRefusesStaysInHandWithTheMessage()
     {
         using var game = PlayableInHand("02-3-003", "02-3-003");
@@ -394,6 +498,25 @@ public class EffectsTests
         Finished("04-4-005");
         Assert.Equal(total, CardManager.instance.cardsOnBoard[2].Count + CardManager.instance.cardsOnBoard[4].Count);
         Assert.InRange(CardManager.instance.cardsOnBoard[2].Count - CardManager.instance.cardsOnBoard[4].Count, -1, 1);
+    }
+
+    // With every opposing card protected, Absorption absorbs nothing and asks only for the card to raise.
+    [Fact]
+    public void AbsorptionWithEveryOpposingCardProtectedEndsAfterTheOwnCardIsPicked()
+    {
+        using var game = PlayableInHand("04-1-011", "04-1-011");
+        CommunityCard own = Put(1);
+        Put(4);
+        Protect(4, 5);
+        Play(game, "04-1-011");
+        Fast(() => CardHead is CommSelectAction && CardHead.inProcess, 30);
+        Assert.Contains(own, Offered);
+        string output = TestGame.Output(() =>
+        {
+            PickCard(game, own);
+            Finished("04-1-011");
+        });
+        Assert.True(!output.Contains("Exception"), output);
     }
 
     [Fact]
