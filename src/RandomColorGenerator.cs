@@ -1,6 +1,6 @@
 using UnityEngine;
 
-// The sequence of random colours both players of a match draw from (Scrambler). Sync: the match issue.
+// The sequence of random colours both players of a match draw from (Scrambler): seeded alike on both sides.
 public class RandomColorGenerator : MonoBehaviour
 {
     public static RandomColorGenerator instance;
