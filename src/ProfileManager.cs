@@ -6,10 +6,10 @@ public class ProfileManager : MonoBehaviour
 {
     public void LoadProfile(string playerName)
     {
-        StartCoroutine(_LoadProfile(playerName));
+        StartCoroutine(LoadProfileIE(playerName));
     }
 
-    public IEnumerator _LoadProfile(string playerName)
+    public IEnumerator LoadProfileIE(string playerName)
     {
         WWW www = new WWW(NetworkManager.instance.databaseURL + "profile/" + playerName);
         yield return www;
