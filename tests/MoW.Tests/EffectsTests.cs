@@ -329,7 +329,7 @@ public class EffectsTests
     {
         using var game = PlayableInHand("02-1-014", "02-1-014");
         int row = 1;
-        if (CardManager.instance.cardsOnBoard[1].Count == 0) CardManager.instance.MoveCard(CardManager.instance.deckCards[0], 1);
+        if (CardManager.instance.cardsOnBoard[row].Count == 0) CardManager.instance.MoveCard(CardManager.instance.deckCards[0], row);
         Play(game, "02-1-014");
         Fast(() => GameObject.Find("RowButton" + row) != null, 30);
         int before = CardManager.instance.cardsOnBoard[row].Count;

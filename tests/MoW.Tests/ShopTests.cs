@@ -149,7 +149,7 @@ public class ShopTests
         game.LogIn(name);
         PlayerData.instance.selectDeck(0);
         NetworkManager.instance.RequestAIMatch();
-        game.Until(() => SceneManager.GetActiveScene().buildIndex == 4);
+        game.Until(() => game.Scene == "Game");
         NetworkManager.instance.EndGame("normalWin"); // as UIManager.EndGame does for the host
         game.Until(() => PlayerData.instance.localPlayer.experience == 100);
         SceneManager.LoadScene("MainMenu");  // the end screen's menu button

@@ -15,7 +15,7 @@ public sealed class TestGame : IDisposable
     static Process server;
     public static string Url;
     static readonly HttpClient http = new HttpClient();
-    static int accounts;
+    static int accountCount;
 
     public TestGame()
     {
@@ -50,7 +50,6 @@ public sealed class TestGame : IDisposable
             WorkingDirectory = Path.GetDirectoryName(Path.GetFullPath(dll)),
         };
         server = Process.Start(start);
-        server.OutputDataReceived += (s, e) => { };
         server.BeginOutputReadLine();
         server.BeginErrorReadLine();
         AppDomain.CurrentDomain.ProcessExit += (s, e) => { try { server.Kill(true); } catch { } };
@@ -66,7 +65,7 @@ public sealed class TestGame : IDisposable
     // A new account with the basic tutorial done (so its log-in reaches the main menu); returns its name.
     public static string NewAccount(string prefix = "player")
     {
-        string name = prefix + (++accounts) + "x" + Environment.ProcessId;
+        string name = prefix + (++accountCount) + "x" + Environment.ProcessId;
         Post("register", "name=&username=" + name + "&mail=" + name + "@mow.test&password=pass" + name);
         Post("users/" + name + "/basic_tutorial_completed/1", "1");
         return name;

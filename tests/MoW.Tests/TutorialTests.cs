@@ -4,12 +4,12 @@ using Xunit;
 
 public class TutorialTests
 {
-    static int fresh;
+    static int accountCount;
 
     // A new account as registration leaves it: the basic tutorial not done.
     static string NewPlayer(TestGame game)
     {
-        string name = "tut" + (++fresh) + "x" + Environment.ProcessId;
+        string name = "tut" + (++accountCount) + "x" + Environment.ProcessId;
         TestGame.Post("register", "name=&username=" + name + "&mail=" + name + "@mow.test&password=pass" + name);
         game.Run("type Username " + name);
         game.Run("type Password pass" + name);
