@@ -54,7 +54,7 @@ public static class MatchScene
         timer.timerText = Ui.Text("TurnTimer", canvas.transform);
         Ui.Text("Hand", canvas.transform).gameObject.AddComponent<HandView>();
         TurnOrderPicker picker = Picker(canvas.transform);
-        UI(canvas.transform);
+        MatchUi(canvas.transform);
         Ui.Rect("MenuDarkness", canvas.transform).AddComponent<Image>().gameObject.AddComponent<MenuDarknessSM>();
         CardDesigner();
         RowButtons(canvas.transform);
@@ -204,7 +204,7 @@ public static class MatchScene
     // UIManager: round texts, the action text, the next-movement item prefab, discard and afterlife counts, the turn
     // sprite frames, the turn particles (with their sub-emitter) and the round indicators (ten points: start, eight
     // rounds, end).
-    static void UI(Transform canvas)
+    static void MatchUi(Transform canvas)
     {
         UIManager ui = Ui.Rect("UIManager", canvas).AddComponent<UIManager>();
         GameObject rounds = Ui.Rect("Rounds", canvas);

@@ -22,8 +22,7 @@ public static class Scenes
     {
         GameObject playerData = Ui.Obj("PlayerData");
         PlayerData pd = playerData.AddComponent<PlayerData>();
-        playerData.AddComponent<AchievementManager>();
-        MenuShop.Achievements(playerData.GetComponent<AchievementManager>());
+        MenuShop.Achievements(playerData.AddComponent<AchievementManager>());
         Catalogue.Fill(pd);
         pd.factionColors = new Color[] { new Color(0.2f, 0.5f, 1f), new Color(1f, 0.25f, 0.2f), new Color(0.6f, 0.3f, 0.9f), new Color(1f, 0.8f, 0.2f) };
 

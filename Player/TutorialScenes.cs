@@ -133,8 +133,8 @@ public static class TutorialScenes
         GameObject tutorials = Ui.Obj("TutorialsButton");
         tutorials.AddComponent<TextMesh>().text = "TUTORIAL";
         tutorials.AddComponent<LoadTutorial>();
-        GoToTutorial go = Ui.Button("PlayBasicTutorialButton", canvas, "Basic Tutorial", null).gameObject.AddComponent<GoToTutorial>();
-        go.GetComponent<Button>().onClick.AddListener(go.LoadTutorial);
+        GoToTutorial basic = Ui.Button("PlayBasicTutorialButton", canvas, "Basic Tutorial", null).gameObject.AddComponent<GoToTutorial>();
+        basic.GetComponent<Button>().onClick.AddListener(basic.LoadTutorial);
         SimpleLoadScene advanced = Ui.Button("PlayAdvancedTutorialButton", canvas, "Advanced Tutorial", null).gameObject.AddComponent<SimpleLoadScene>();
         advanced.sceneToLoadName = "TutorialAdvanced";
         advanced.GetComponent<Button>().onClick.AddListener(advanced.LoadSceneTutorial);
