@@ -33,7 +33,7 @@ static class Socket
 {
     const int TurnSeconds = 120;
     static readonly Dictionary<string, Conn> online = new(StringComparer.OrdinalIgnoreCase);
-    static int rooms;
+    static int roomCount;
 
     public static async Task Run(WebSocket ws)
     {
@@ -264,7 +264,7 @@ static class Socket
 
     static Room NewRoom(Conn host, Conn joiner)
     {
-        var room = new Room { name = "room" + ++rooms, players = { host, joiner } };
+        var room = new Room { name = "room" + ++roomCount, players = { host, joiner } };
         host.room = joiner.room = room;
         return room;
     }

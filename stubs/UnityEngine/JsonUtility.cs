@@ -43,8 +43,7 @@ namespace UnityEngine
                 // Unity writes a null string as "".
                 if (p.PropertyType == typeof(string))
                 {
-                    IValueProvider inner = p.ValueProvider;
-                    p.ValueProvider = new NullStringAsEmpty(inner);
+                    p.ValueProvider = new NullStringAsEmpty(p.ValueProvider);
                 }
                 return p;
             }
