@@ -337,8 +337,8 @@ public class CardManager : MonoBehaviour {
 
         cardFactionScript.DisplSize = DisplaySize.normal;
 
-        if (cardFactionScript.faction == Factions.razorcorp)
-            FactionManager.instance.p2Discard.Add(cardFactionScript);
+        if (cardFactionScript.owner == PlayerData.instance.localPlayer.playerName)
+            FactionManager.instance.p1Discard.Add(cardFactionScript);
         else
             FactionManager.instance.p2Discard.Add(cardFactionScript);
 

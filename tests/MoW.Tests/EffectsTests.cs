@@ -115,7 +115,7 @@ public class EffectsTests
             foreach (GameObject go in CardManager.instance.cardsOnBoard[row])
             {
                 CommunityCard card = go.GetComponent<CommunityCard>();
-                card.statusManager.statusList.Add(new ProtectedStatus(FactionManager.instance.P1Hand[0]));
+                card.statusManager.statusList.Add(new ProtectedStatus(FactionManager.instance.p1factioncards[0]));
                 card.statusManager.UpdateStatus();
             }
     }
@@ -368,8 +368,9 @@ public class EffectsTests
         Assert.DoesNotContain(card, FactionManager.instance.P1Hand);
     }
 
-    [Fact]
-    public void LastingEffectKillsTheCardsOfItsDrawnColourInItsRowAtTheNextMove()
+    // A protected card of the drawn colour makes the trap leave the row instead, to its owner's discard pile.
+    [Theory, InlineData(false), InlineData(true)]
+    public void LastingEffectAtTheNextMoveKillsTheCardsOfItsDrawnColourOrLeavesForAProtectedOne(bool victimProtected)
     {
         using var game = PlayableInHand("03-2-008", "03-2-008");
         var trap = (LastingEffectCard)FactionManager.instance.P1Hand.First(c => c.cardID == "03-2-008");
@@ -379,12 +380,13 @@ public class EffectsTests
         Fast(() => GameManager.instance.turn == 1 && GameManager.instance.GetCurrentAction() is CommDrag && GameManager.instance.GetCurrentAction().inProcess && GameManager.instance.timeCounter > 0 && CardManager.instance.cardsOnBoard[3].Count > 0, 60);
         CommunityCard victim = Put(1);
         victim.properties.startingCardColor = victim.properties.cardColor = trap.colorDrown;
+        if (victimProtected) Protect(1);
         CommunityCard mover = CardManager.instance.cardsOnBoard[3][0].GetComponent<CommunityCard>();
         Drag(game, mover, mover.properties.startingPosition == StartingPosition.recruits ? 2 : mover.properties.startingPosition == StartingPosition.loyalists ? 1 : 0);
         Fast(() =>
         {
             if (GameManager.instance.GetCurrentAction() is CommDragConsequence && GameManager.instance.timeCounter > 0) GameManager.instance.EndCurrentAction();
-            return CardManager.instance.afterlifeCards.Contains(victim.gameObject);
+            return victimProtected ? FactionManager.instance.p1Discard.Contains(trap) : CardManager.instance.afterlifeCards.Contains(victim.gameObject);
         }, 30);
     }
 
