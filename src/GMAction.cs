@@ -31,7 +31,7 @@ public class GMAction : MoWAction {
 		}
 		else {
 			if(finishedPick) {
-				FactionManager.instance.pendingFactionCards[0].actions.Remove(this);
+				RemoveActionFromList();
 			}
 		}
 	}
