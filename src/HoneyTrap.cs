@@ -26,6 +26,7 @@ public class HoneyTrap : OpponentMovesRoundEffect
                 CardManager.instance.cardButtonOn = false;
                 pointsKilled += CardManager.instance.selectedCard.properties.value;
                 cardsMoved.Remove(CardManager.instance.selectedCard);
+                actions.Add(new CardKillRequest(CardManager.instance.selectedCard.cardID));
                 CardManager.instance.selectedCard = null;
                 actions.Remove(actions[0]);
             }

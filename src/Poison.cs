@@ -54,6 +54,7 @@ public class Poison : RoundEffectCard
                 CardManager.instance.DisableAllCardParticles();
                 CardManager.instance.cardButtonOn = false;
                 killedColor = ((CommunityCard)CardManager.instance.selectedCard).properties.cardColor;
+                actions.Add(new CardKillRequest(CardManager.instance.selectedCard.cardID));
                 CardManager.instance.selectedCard = null;
                 actions.Remove(actions[0]);
             }
