@@ -166,7 +166,7 @@ public class ObjectMovement : MonoBehaviour
         
 
         startTime = Time.time;
-        realSpeed = (objectPositions[actualPosition].speed) * (startDistance);
+        realSpeed = transformType == TransformType.RectTransform ? objectPositions[actualPosition].speed * 40 : (objectPositions[actualPosition].speed) * (startDistance) / 5f;
     }
 
     public void Update()
